@@ -1,0 +1,9 @@
+/*
+ * Declares an empty component; it adds no behaviour of its own.
+ */
+using UnityEngine;
+
+public class ShowColliderAlways : MonoBehaviour 
+{
+
+}

@@ -1,0 +1,16 @@
+/*
+ * Removes itself on Start, in the editor as well as play.
+ */
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class ShowRotationGizmo : MonoBehaviour 
+{ 
+
+	// Use this for initialization
+	void Start () 
+	{
+		Destroy(this);
+	}
+
+}
