@@ -1,8 +1,10 @@
 /*
  * Holds distance, audio and target settings for an entity that walks alongside another object, by
- * default the player. Update counts the clip cooldown down to zero. Each clip method plays a
- * random clip from its holder and sets a new cooldown drawn between the x and y of
- * m_ClipCooldownMinMax.
+ * default the player. Update counts the clip cooldown down to zero and, while active, raises OnWait
+ * once when the target falls behind past m_BeginWaitDistance and OnGo once when it is back within
+ * m_EndWaitDistance; it plays catch-up clips while waiting and comfy clips within m_ComfyDistance
+ * whenever the cooldown is over. Each clip method plays a random clip from its holder and sets a
+ * new cooldown drawn between the x and y of m_ClipCooldownMinMax.
  */
 using UnityEngine;
 using FullInspector;
@@ -28,6 +30,7 @@ public class Walktogether : MonoBehaviour
 	public CrowdPriorityEntity m_CrowdEntity;
 
 	public bool m_IsActive;
+	bool m_Waiting;
 
 	public bool m_WalkWithPlayer;
 	public GameObject m_WalkingWith;
@@ -53,6 +56,25 @@ public class Walktogether : MonoBehaviour
 	{
 		m_ClipCooldown = Mathf.Max(0f, m_ClipCooldown - Time.deltaTime);
 		
+		if(!m_IsActive || m_WalkingWith == null)
+			return;
+
+		float distance = Vector3.Distance(transform.position, m_WalkingWith.transform.position);
+		if(distance > m_BeginWaitDistance)
+		{
+			if(!m_Waiting)
+				OnWait?.Invoke();
+			m_Waiting = true;
+			if(m_ClipCooldown <= 0f)
+				PlayCatchupClip();
+		}
+		else if(m_Waiting && distance <= m_EndWaitDistance)
+		{
+			m_Waiting = false;
+			OnGo?.Invoke();
+		}
+		if(distance <= m_ComfyDistance && m_ClipCooldown <= 0f)
+			PlayComfyClip();
 	}
     
 
