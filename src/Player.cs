@@ -331,6 +331,10 @@ public class Player : NPC
 
     protected override void Update_Free()
     {
+        if (Globals.m_ActiveControlMethod == ControlMethod.MouseKeyboard)
+            UpdateWalkInput_WASD();
+        else
+            UpdateWalkInput_Controller();
         // Something is being touched?
         var allInputs = InputManager.GetAllInputs();
         if (allInputs != null && allInputs.Length > 0)

@@ -176,6 +176,9 @@ public class SteamAchievementIntegration : IAchievementIntegration
         {
             m_UserDataReceived = true;
 
+            // cache off the steam id, the key that local progress is kept under
+            m_ID = SteamUser.GetSteamID().ToString();
+
             // One entry per Achievement enum value below NUM, each rebuilt from its enum index
             // with empty text fields.
             m_Achievements = new AchievementManager.AchievementInfo[(int)AchievementManager.Achievement.NUM];
@@ -225,8 +228,6 @@ public class SteamAchievementIntegration : IAchievementIntegration
                 ++index;
             }
 
-            // cache off the steam id
-            m_ID = SteamUser.GetSteamID().ToString();
         }
         else
         {

@@ -51,6 +51,8 @@ public class WaterEffects : MonoBehaviour
         m_Buffer2 = new int[m_Vertices.Length];
 
         bounds = m_Mesh.bounds;
+        xLength = bounds.max.x - bounds.min.x;
+        yLength = bounds.max.z - bounds.min.z;
 
         xStep = (bounds.max.x - bounds.min.x) / (float)(m_Rows);
         yStep = (bounds.max.z - bounds.min.z) / (float)(m_Cols);

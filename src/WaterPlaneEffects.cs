@@ -276,11 +276,12 @@ public class WaterPlaneEffects : MonoBehaviour
     {
         while (true)
         {
-            // Waits a random 1 to 5 seconds, then ripples at a cell whose column and row are each
-            // picked from 10 to 119.
+            // Waits a random 1 to 5 seconds, then ripples at a cell picked so that it and its eight
+            // neighbours, at the stride of m_Dimension + 1, lie inside the buffers: column 1 to
+            // m_Dimension - 1, row 1 to m_Dimension - 3.
             yield return new WaitForSeconds(Random.Range(1.0f, 5.0f));
 
-            RippleAtPoint(Random.Range(10, 120), Random.Range(10, 120));
+            RippleAtPoint(Random.Range(1, m_Dimension), Random.Range(1, m_Dimension - 2));
         }
     }
 

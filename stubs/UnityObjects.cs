@@ -72,9 +72,8 @@ namespace UnityEngine
 			foreach(KeyValuePair<Object, Object> pair in map)
 				if(pair.Key is Component c && !(c is Transform))
 					CopyFields(c, (Component)pair.Value, map);
-			copy.transform.SetParent(parent, false);
 			FrameLoop.Register(copy);
-			copy.UpdateActive();
+			copy.transform.SetParent(parent, false);
 			return original is GameObject ? copy : map[original];
 		}
 

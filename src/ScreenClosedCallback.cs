@@ -1,0 +1,4 @@
+/*
+ * Run when a screen closes.
+ */
+public delegate void ScreenClosedCallback();
