@@ -43,10 +43,10 @@ public static class ExampleHost
 			case "frames": FrameLoop.RunFrames(int.Parse(a[1])); return;
 			case "key": Input.SetKey(ParseKey(a[1]), true); return;
 			case "release": Input.SetKey(ParseKey(a[1]), false); return;
-			case "mouse": Input.SetMousePosition(new Vector3(F(a[1]), F(a[2]), 0)); return;
+			case "mouse": Input.SetMousePosition(F(a[1]), F(a[2])); return;
 			case "click": Input.SetMouseButton(int.Parse(a[1]), true); return;
 			case "unclick": Input.SetMouseButton(int.Parse(a[1]), false); return;
-			case "touch": Input.SetTouch(int.Parse(a[1]), new Vector2(F(a[2]), F(a[3]))); return;
+			case "touch": Input.SetTouch(int.Parse(a[1]), F(a[2]), F(a[3])); return;
 			case "lift": Input.RemoveTouch(int.Parse(a[1])); return;
 			case "axis": Input.SetAxis(a[1], F(a[2])); return;
 			case "button": Input.SetButton(a[1], a[2] != "0"); return;

@@ -137,8 +137,10 @@ namespace UnityEngine
 		internal override bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => RaycastBox(ray, center, new Vector3(radius * 2f, height, radius * 2f), out hit, maxDistance);
 		public CollisionFlags Move(Vector3 motion)
 		{
-			transform.position += motion;
-			return CollisionFlags.None;
+			Vector3 p = transform.position + motion;
+			bool below = p.y <= 0f;
+			transform.position = new Vector3(p.x, Math.Max(p.y, 0f), p.z);
+			return below ? CollisionFlags.Below : CollisionFlags.None;
 		}
 	}
 

@@ -1,0 +1,210 @@
+/*
+ * The scene, built in code as the editor would hold it: every script of the game on its object,
+ * wired as its fields and buttons need. Built inactive, then activated, so that every Awake runs
+ * with the scene complete; the prefabs sit under an inactive "Prefabs" object.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class GameScene
+{
+	static GameObject Make(string name, Transform parent, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.transform.localPosition = position;
+		return go;
+	}
+
+	static T Add<T>(string name, Transform parent) where T : Component => Make(name, parent, Vector3.zero).AddComponent<T>();
+
+	static Mesh Grid(int cells, float size)
+	{
+		List<Vector3> v = new List<Vector3>();
+		List<Vector2> uv = new List<Vector2>();
+		List<int> t = new List<int>();
+		for(int z = 0; z <= cells; z++)
+			for(int x = 0; x <= cells; x++)
+			{
+				v.Add(new Vector3(x * size / cells - size / 2f, 0f, z * size / cells - size / 2f));
+				uv.Add(new Vector2((float)x / cells, (float)z / cells));
+			}
+		for(int z = 0; z < cells; z++)
+			for(int x = 0; x < cells; x++)
+			{
+				int i = z * (cells + 1) + x;
+				t.AddRange(new int[] { i, i + cells + 1, i + 1, i + 1, i + cells + 1, i + cells + 2 });
+			}
+		return new Mesh { vertices = v.ToArray(), uv = uv.ToArray(), triangles = t.ToArray() };
+	}
+
+	public static void Build()
+	{
+		FrameLoop.Reset();
+		GameObject scene = new GameObject("Scene");
+		scene.SetActive(false);
+		Transform root = scene.transform;
+		Transform prefabs = Make("Prefabs", root, Vector3.zero).transform;
+		prefabs.gameObject.SetActive(false);
+
+		// Managers, in the script order the game runs them: input first.
+		GameObject managers = Make("Managers", root, Vector3.zero);
+		managers.AddComponent<InputManager>();
+		managers.AddComponent<EventManager>();
+		managers.AddComponent<GameManager>();
+		managers.AddComponent<LocalizationManager>();
+		managers.AddComponent<Colosseum>();
+		managers.AddComponent<PhotographyManager>().m_Reticle = Add<Image>("Reticle", root);
+		AchievementManager achievements = Add<AchievementManager>("AchievementManager", root);
+		achievements.m_AchievementPercentageList.m_Entries.Add(new AchievementManager.AchievementPercentage
+			{ m_Achievement = AchievementManager.Achievement.PhotoAlbum, m_MaxCount = 20, m_StatName = "PHOTOS" });
+		GameUI gameUI = Add<GameUI>("GameUI", root);
+		gameUI.m_GameUIAudio = gameUI.gameObject.AddComponent<GameUIAudio>();
+		gameUI.m_GameUIAudio.m_Clips = new AudioClip[] { new AudioClip { name = "PhotoOpportunity" } };
+
+		// The player camera with its audio filters.
+		GameObject cam = Make("PlayerCamera", root, new Vector3(0f, 5f, -10f));
+		cam.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<AudioLowPassFilter>();
+		cam.AddComponent<AudioReverbFilter>();
+		cam.AddComponent<PlayerCamera>();
+
+		// The camera-focus prefab.
+		GameObject focus = Make("CameraFocus", prefabs, Vector3.zero);
+		focus.AddComponent<ParentCameraController>();
+		focus.AddComponent<PhotographySounds>();
+		Animation sway = Make("PhotographySway", focus.transform, Vector3.zero).AddComponent<Animation>();
+		sway.AddClip(new AnimationClip(), "SwayAnim");
+		Make("SwayNode", sway.transform, Vector3.zero);
+
+		// The rock prefab and the player.
+		Rock rock = Add<Rock>("Rock", prefabs);
+		GameObject playerObject = Make("Player", root, Vector3.zero);
+		playerObject.AddComponent<Animator>().layerCount = 2;
+		playerObject.AddComponent<CharacterController>();
+		Player player = playerObject.AddComponent<Player>();
+		player.m_CameraFocusPrefab = focus;
+		player.m_RockPrefab = rock;
+		player.m_HandTransform = Make("Hand", playerObject.transform, new Vector3(0.3f, 1.5f, 0f)).transform;
+		player.m_OnRockThrowingCancelledAct = "RockCancelled";
+		Make("mesh", playerObject.transform, Vector3.zero);
+
+		// Targets for the rock.
+		Add<DestructibleObject>("TargetLeft", root).transform.position = new Vector3(-4f, 0f, 8f);
+		Add<DestructibleObject>("TargetRight", root).transform.position = new Vector3(4f, 0f, 8f);
+
+		// The HUD and the screens.
+		GameObject hudObject = Make("HUD", root, Vector3.zero);
+		hudObject.AddComponent<CanvasGroup>();
+		HUD hud = hudObject.AddComponent<HUD>();
+		hud.m_PhotographyModeButton = Add<Button>("PhotographyButton", hudObject.transform);
+		hud.m_PhotographyModeButton.onClick.AddListener(player.ExecutePhotography);
+		hud.m_PauseButton = Add<Button>("PauseButton", Make("PauseButtons", hudObject.transform, Vector3.zero).transform);
+		hud.m_PauseButton.onClick.AddListener(hud.OnPauseButton);
+		hud.m_RockThrowingHUD = Make("RockThrowingHUD", hudObject.transform, Vector3.zero);
+
+		WhiteScreenFlash flash = Add<WhiteScreenFlash>("WhiteScreenFlash", root);
+		flash.m_Image = Add<Image>("FlashImage", flash.transform);
+		flash.m_Image.enabled = false;
+
+		PauseScreen pause = Add<PauseScreen>("PauseScreen", root);
+		pause.m_CanvasGroup = Screen_(pause.transform);
+		pause.m_WhiteScreenFlash = flash;
+		Add<Button>("SettingsButton", pause.m_CanvasGroup.transform).onClick.AddListener(pause.OnSettingsPressed);
+		Add<Button>("ResumeButton", pause.m_CanvasGroup.transform).onClick.AddListener(pause.OnResumePressed);
+		hud.m_PauseScreen = pause;
+
+		GameObject settingsObject = Make("SettingsPanel", root, Vector3.zero);
+		settingsObject.AddComponent<AudioSource>();
+		Settings settings = settingsObject.AddComponent<Settings>();
+		Transform panel = (settings.m_CanvasGroup = Screen_(settingsObject.transform)).transform;
+		settings.m_AudioSourceFlash = settingsObject.GetComponent<AudioSource>();
+		settings.m_AudioClipFlash = new AudioClip { name = "Flash" };
+		settings.m_WhiteScreenFlash = flash;
+		(settings.m_MasterSlider = Add<Slider>("MasterSlider", panel)).onValueChanged.AddListener(settings.AdjustMasterVolume);
+		(settings.m_MusicSlider = Add<Slider>("MusicSlider", panel)).onValueChanged.AddListener(settings.AdjustMusicVolume);
+		(settings.m_SoundSlider = Add<Slider>("SoundSlider", panel)).onValueChanged.AddListener(settings.AdjustSoundVolume);
+		(settings.m_DialogSlider = Add<Slider>("DialogSlider", panel)).onValueChanged.AddListener(settings.AdjustDialogVolume);
+		(settings.m_SubtitleToggle = Add<Toggle>("SubtitleToggle", panel)).onValueChanged.AddListener(on => settings.ToggleSubtitlesShowing());
+		settings.m_LanguageDropdown = Add<Dropdown>("LanguageDropdown", panel);
+		foreach(string language in System.Enum.GetNames(typeof(LocalizationManager.GameLanguage)))
+			settings.m_LanguageDropdown.options.Add(new Dropdown.OptionData(language));
+		settings.m_LanguageDropdown.onValueChanged.AddListener(settings.ChangeLanguage);
+		Add<Button>("BackButton", panel).onClick.AddListener(settings.OnBackPressed);
+		Add<Button>("GraphicsButton", panel).onClick.AddListener(settings.GoToGraphics);
+
+		GraphicsSettings graphics = Add<GraphicsSettings>("GraphicsSettings", root);
+		graphics.m_CanvasGroup = Screen_(graphics.transform);
+		Add<Button>("GraphicsBackButton", graphics.m_CanvasGroup.transform).onClick.AddListener(graphics.OnBackPressed);
+
+		PhotographyOverlay overlay = Add<PhotographyOverlay>("PhotographyOverlay", root);
+		overlay.m_Overlay = Make("Overlay", overlay.transform, Vector3.zero);
+		overlay.m_Overlay.SetActive(false);
+		Add<Button>("TakePhotoButton", overlay.m_Overlay.transform).onClick.AddListener(overlay.OnTakePhotoPressed);
+
+		// A trigger volume with a photography node, and the acts that scripts play.
+		PhotographyNode node = Add<PhotographyNode>("PhotographyNode", root);
+		node.transform.position = new Vector3(0f, 1.6f, 10f);
+		GameObject volume = Make("PhotoVolume", root, new Vector3(0f, 0f, 10f));
+		volume.layer = 2;
+		BoxCollider box = volume.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(4f, 4f, 4f);
+		VolumeTrigger trigger = volume.AddComponent<VolumeTrigger>();
+		trigger.m_WhenToTrigger = TriggerTime.OnEnter | TriggerTime.OnExit;
+		trigger.m_OnlyCallOnPlayer = true;
+		trigger.m_PhotographyNode = node;
+		Colosseum colosseum = managers.GetComponent<Colosseum>();
+		foreach(NPCState state in new NPCState[] { NPCState.InCinematic, NPCState.Escort, NPCState.Prompt, NPCState.Free })
+		{
+			Action_SetPlayerState action = Add<Action_SetPlayerState>("Act" + state, root);
+			action.m_State = state;
+			colosseum.m_Acts.Add(new Colosseum.Act { m_Name = state.ToString(), m_Actions = new Action_Base[] { action } });
+		}
+		colosseum.m_Acts.Add(new Colosseum.Act { m_Name = "RockCancelled", m_Actions = new Action_Base[0] });
+
+		// The companion.
+		GameObject companion = Make("Companion", root, new Vector3(2f, 0f, 0f));
+		Walktogether walk = companion.AddComponent<Walktogether>();
+		walk.m_BeginWaitDistance = 6f;
+		walk.m_EndWaitDistance = 3f;
+		walk.m_ComfyDistance = 2f;
+		walk.m_ClipCooldownMinMax = new Vector2(5f, 10f);
+		walk.m_WalkingWith = playerObject;
+		walk.m_CatchUpClips = Clips(companion.transform, "CatchUpClips");
+		walk.m_ComfyClips = Clips(companion.transform, "ComfyClips");
+
+		// The water: a 21 by 21 cell mesh, and a 20 by 20 cell plane on the Loading layer.
+		GameObject water = Make("Water", root, new Vector3(0f, 0f, 20f));
+		Mesh waterMesh = Grid(21, 10f);
+		water.AddComponent<MeshFilter>().mesh = waterMesh;
+		water.AddComponent<MeshCollider>().sharedMesh = waterMesh;
+		water.AddComponent<WaterEffects>();
+		GameObject plane = Make("WaterPlane", root, new Vector3(0f, 0f, 40f));
+		plane.layer = LayerMask.NameToLayer("Loading");
+		Mesh planeMesh = Grid(20, 10f);
+		plane.AddComponent<MeshFilter>().mesh = planeMesh;
+		plane.AddComponent<MeshCollider>().sharedMesh = planeMesh;
+		plane.AddComponent<MeshRenderer>();
+		plane.AddComponent<WaterPlaneEffects>().m_WaterForce = 1000;
+		Add<PhotoDevelop>("PhotoDevelop", root);
+
+		scene.SetActive(true);
+	}
+
+	static CanvasGroup Screen_(Transform parent)
+	{
+		CanvasGroup group = Add<CanvasGroup>("Canvas", parent);
+		group.gameObject.SetActive(false);
+		return group;
+	}
+
+	static AudioClipHolder Clips(Transform parent, string name)
+	{
+		AudioClipHolder holder = Add<AudioClipHolder>(name, parent);
+		holder.m_Clips = new AudioClip[] { new AudioClip { name = name + "1" }, new AudioClip { name = name + "2" } };
+		return holder;
+	}
+}
