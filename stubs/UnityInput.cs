@@ -105,7 +105,7 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		static int s_Width = 1280, s_Height = 720, s_LastWidth = 1280, s_LastHeight = 720;
+		static int s_Width = 1280, s_Height = 720;
 		public static int width => s_Width;
 		public static int height => s_Height;
 		// The host sets the screen's dots per inch; 0 when the device reports none.

@@ -1,0 +1,36 @@
+/*
+ * Base of the tests: a fresh scene for each, with its own preferences and stats files, driven by
+ * the example's commands.
+ */
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class SceneTest : IDisposable
+{
+	readonly string m_Dir = Directory.CreateTempSubdirectory().FullName;
+	protected StringWriter m_Out = new StringWriter();
+
+	protected SceneTest()
+	{
+		PreviewLabs.PlayerPrefs.FileName = Path.Combine(m_Dir, "game.prefs");
+		Steamworks.SteamUserStats.FileName = Path.Combine(m_Dir, "steam.stats");
+		Steamworks.SteamAPI.Shutdown();
+		Console.SetOut(m_Out);
+		GameScene.Build();
+		Run("frames 2");
+	}
+
+	protected void Run(params string[] lines)
+	{
+		foreach(string line in lines)
+			ExampleHost.Execute(line, m_Out);
+	}
+
+	public void Dispose()
+	{
+		Directory.Delete(m_Dir, true);
+	}
+}
