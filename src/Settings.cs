@@ -173,6 +173,7 @@ public class Settings : BaseUI
 	public void ReturnToSettingsCallback()
 	{
 		m_CanvasGroup.gameObject.SetActive(true);
+		m_CanvasGroup.interactable = true;
 	}
 	
 	public void ChangeLanguage(int choice)
