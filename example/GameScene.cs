@@ -156,6 +156,7 @@ public static class GameScene
 		trigger.m_WhenToTrigger = TriggerTime.OnEnter | TriggerTime.OnExit;
 		trigger.m_OnlyCallOnPlayer = true;
 		trigger.m_PhotographyNode = node;
+		trigger.m_ActionsToExecute = new Action_Base[0];
 		Colosseum colosseum = managers.GetComponent<Colosseum>();
 		foreach(NPCState state in new NPCState[] { NPCState.InCinematic, NPCState.Escort, NPCState.Prompt, NPCState.Free })
 		{
