@@ -120,7 +120,7 @@ public static class ExampleHost
 	}
 
 	// Calls METHOD on the first component that has it with that many parameters, as animation
-	// events and SendMessage reach private methods too.
+	// events and SendMessage reach private methods too; set_Name with one argument sets a field too.
 	static void Call(GameObject go, string method, string[] args, TextWriter output)
 	{
 		foreach (Component c in go.GetComponents<Component>())
@@ -134,6 +134,12 @@ public static class ExampleHost
 				object result = m.Invoke(m.IsStatic ? null : c, values);
 				if (m.ReturnType != typeof(void))
 					output.WriteLine(Format(result));
+				return;
+			}
+			FieldInfo f = c.GetType().GetField(method.Replace("set_", ""), ALL);
+			if (f != null && method.StartsWith("set_") && args.Length == 1)
+			{
+				f.SetValue(f.IsStatic ? null : c, Convert(args[0], f.FieldType));
 				return;
 			}
 		}

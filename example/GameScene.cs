@@ -92,8 +92,12 @@ public static class GameScene
 		Make("mesh", playerObject.transform, Vector3.zero);
 
 		// Targets for the rock.
-		Add<DestructibleObject>("TargetLeft", root).transform.position = new Vector3(-4f, 0f, 8f);
-		Add<DestructibleObject>("TargetRight", root).transform.position = new Vector3(4f, 0f, 8f);
+		foreach(string side in new string[] { "TargetLeft", "TargetRight" })
+		{
+			DestructibleObject target = Add<DestructibleObject>(side, root);
+			target.transform.position = new Vector3(side == "TargetLeft" ? -4f : 4f, 0f, 8f);
+			target.gameObject.AddComponent<BoxCollider>();
+		}
 
 		// The HUD and the screens.
 		GameObject hudObject = Make("HUD", root, Vector3.zero);
@@ -103,6 +107,7 @@ public static class GameScene
 		hud.m_PhotographyModeButton.onClick.AddListener(player.ExecutePhotography);
 		hud.m_PauseButton = Add<Button>("PauseButton", Make("PauseButtons", hudObject.transform, Vector3.zero).transform);
 		hud.m_PauseButton.onClick.AddListener(hud.OnPauseButton);
+		hud.m_ShowPhotographyHUD = true;
 		hud.m_RockThrowingHUD = Make("RockThrowingHUD", hudObject.transform, Vector3.zero);
 
 		WhiteScreenFlash flash = Add<WhiteScreenFlash>("WhiteScreenFlash", root);
@@ -193,6 +198,7 @@ public static class GameScene
 		Add<PhotoDevelop>("PhotoDevelop", root);
 
 		scene.SetActive(true);
+		Player.SetTargetDistances(2f, 25f);
 	}
 
 	static CanvasGroup Screen_(Transform parent)
