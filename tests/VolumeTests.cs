@@ -38,7 +38,6 @@ public class VolumeTests : SceneTest
 		Assert.False(ExampleHost.Find("mesh").activeSelf);
 		Transform view = Player.m_This.m_FirstPersonViewController.transform;
 		Quaternion before = view.rotation;
-		HUD.m_This.m_ShowPhotographyHUD = true;
 		Run("touch 0 640 360", "frames 1", "touch 0 700 360", "frames 1", "touch 0 760 360", "frames 1", "lift 0", "frames 3");
 		Assert.NotEqual(before, view.rotation);
 
