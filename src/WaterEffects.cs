@@ -133,7 +133,7 @@ public class WaterEffects : MonoBehaviour
         {
             Ray ray = PlayerCamera.m_This.m_Camera.ScreenPointToRay( inputs[index].GetLastPosition() );
             RaycastHit info;
-            if(Physics.Raycast(ray, out info))
+            if(Physics.Raycast(ray, out info) && info.collider.gameObject == gameObject)
             {
 
                 float markX = xLength - xLength * info.textureCoord.x;

@@ -1,0 +1,27 @@
+/*
+ * Water ripples: a drag across the water mesh raises it around the touched cell without leaving
+ * the buffers, and a drag over another collider leaves the water alone.
+ */
+using UnityEngine;
+using Xunit;
+
+public class WaterTests : SceneTest
+{
+	static float MaxHeight()
+	{
+		float max = 0f;
+		foreach(Vector3 v in ExampleHost.Find("Water").GetComponent<MeshFilter>().mesh.vertices)
+			max = Mathf.Max(max, Mathf.Abs(v.y));
+		return max;
+	}
+
+	[Fact]
+	public void DragOnTheWaterRipplesItInRange()
+	{
+		Run("touch 0 640 300", "frames 1", "touch 0 660 300", "frames 3", "lift 0", "frames 3");
+		Assert.Equal(0f, MaxHeight());
+		Run("touch 0 640 476", "frames 1", "touch 0 660 476", "frames 3", "lift 0", "frames 3");
+		Assert.True(MaxHeight() > 0f);
+		Assert.DoesNotContain("Error", m_Out.ToString());
+	}
+}
