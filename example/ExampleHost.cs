@@ -148,6 +148,8 @@ public static class ExampleHost
 
 	static object Convert(string s, Type type)
 	{
+		if (s == "null")
+			return null;
 		if (type.IsEnum)
 			return Enum.Parse(type, s, true);
 		if (type == typeof(string))
@@ -177,6 +179,9 @@ public static class ExampleHost
 					output.WriteLine("    " + p.Name + " = " + value);
 				}
 			}
+			if (c is Animation)
+				foreach (AnimationState state in (Animation)c)
+					output.WriteLine("    state " + state.name + " speed " + Format(state.speed));
 			Animator animator = c as Animator;
 			if (animator != null)
 				foreach (KeyValuePair<string, object> p in animator.parameters)
@@ -186,6 +191,10 @@ public static class ExampleHost
 
 	static string Format(object value)
 	{
+		if (value is Mesh && (Mesh)value != null)
+			return "vertices " + Format(((Mesh)value).vertices) + " uv " + Format(((Mesh)value).uv) + " colors " + Format(((Mesh)value).colors);
+		if (value is Material && (Material)value != null)
+			return "color " + Format(((Material)value).color) + " queue " + ((Material)value).renderQueue + " texture " + Format(((Material)value).mainTexture);
 		if (value is UnityEngine.Object)
 			return (UnityEngine.Object)value == null ? "null" : ((UnityEngine.Object)value).name;
 		if (value == null)

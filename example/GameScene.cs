@@ -194,9 +194,50 @@ public static class GameScene
 		plane.AddComponent<MeshFilter>().mesh = planeMesh;
 		plane.AddComponent<MeshCollider>().sharedMesh = planeMesh;
 		plane.AddComponent<MeshRenderer>();
-		plane.AddComponent<WaterPlaneEffects>().m_WaterForce = 1000;
+		WaterPlaneEffects planeEffects = plane.AddComponent<WaterPlaneEffects>();
+		planeEffects.m_WaterForce = 1000;
+		planeEffects.m_MaxWaveHeight = 100;
+		planeEffects.m_Damp = 0.9f;
 		Add<PhotoDevelop>("PhotoDevelop", root);
 
+		// The splash: concept images behind a canvas group that fades in and out at start.
+		SplashImage splashImage = Add<SplashImage>("SplashImage", root);
+		splashImage.m_ImageName = new string[] { "Lake", "Forest", "Cliffs" };
+		splashImage.m_ImageScale = new Vector2[] { new Vector2(2f, 1f), new Vector2(1.5f, 1f), new Vector2(1f, 1f) };
+		splashImage.m_Renderer = new Renderer[] { Add<MeshRenderer>("SplashImage0", splashImage.transform), Add<MeshRenderer>("SplashImage1", splashImage.transform) };
+		SplashScreen splash = Add<SplashScreen>("SplashScreen", root);
+		splash.m_CanvasGroup = Add<CanvasGroup>("SplashCanvas", splash.transform);
+
+		// Polygons, the sprite depot and the scene helpers.
+		ScreenFillingPolygon fill = Add<ScreenFillingPolygon>("ScreenFillingPolygon", root);
+		fill.m_RenderCamera = cam.GetComponent<Camera>();
+		SpritesheetPolygon sheet = Add<SpritesheetPolygon>("SpritesheetPolygon", root);
+		sheet.m_TotalRows = sheet.m_TotalCols = 4;
+		sheet.m_Column = 1;
+		sheet.m_DisabledColumn = sheet.m_DisabledRow = 3;
+		sheet.m_IsEnabled = true;
+		SpriteDepot depot = Add<SpriteDepot>("SpriteDepot", root);
+		depot.m_HotspotSprites = new Dictionary<HotspotType, Sprite>();
+		foreach(HotspotType type in System.Enum.GetValues(typeof(HotspotType)))
+			depot.m_HotspotSprites[type] = new Sprite { name = type + "Hotspot", texture = (Texture2D)Resources.Load("Hotspots/" + type, typeof(Texture2D)) };
+		SetAnimSpeed animSpeed = Add<SetAnimSpeed>("Reeds", root);
+		animSpeed.m_AnimationSpeedMin = 0.5f;
+		animSpeed.m_AnimationSpeedMax = 1.5f;
+		Animation reeds = animSpeed.gameObject.AddComponent<Animation>();
+		reeds.AddClip(new AnimationClip(), "Sway");
+		reeds.AddClip(new AnimationClip(), "Bend");
+		Canvas worldCanvas = Add<Canvas>("WorldCanvas", root);
+		worldCanvas.renderMode = RenderMode.ScreenSpaceCamera;
+		worldCanvas.gameObject.AddComponent<SetCanvasCamera>();
+		Add<MeshRenderer>("Glow", root).gameObject.AddComponent<SetRenderQueue>();
+		SimpleTint tint = Add<MeshRenderer>("Tinted", root).gameObject.AddComponent<SimpleTint>();
+		tint.m_TintColor = new Color(0.4f, 0.6f, 1f, 1f);
+		Add<ScreenDebugText>("ScreenDebugText", root).m_TextObject = Add<Text>("DebugText", root);
+		Add<ShowRotationGizmo>("RotationGizmo", root);
+		Add<ShowColliderAlways>("ColliderAlways", root);
+
+		// The intro movie, after the HUD whose escape input it clears.
+		Add<StreamMovieAsset>("IntroMovie", root).m_FileName = "Intro.mp4";
 		scene.SetActive(true);
 		Player.SetTargetDistances(2f, 25f);
 	}

@@ -1,6 +1,6 @@
 /*
  * Water ripples: a drag across the water mesh raises it around the touched cell without leaving
- * the buffers, and a drag over another collider leaves the water alone.
+ * the buffers; a still touch, or a drag over another collider, leaves the water alone.
  */
 using UnityEngine;
 using Xunit;
@@ -18,7 +18,7 @@ public class WaterTests : SceneTest
 	[Fact]
 	public void DragOnTheWaterRipplesItInRange()
 	{
-		Run("touch 0 640 300", "frames 1", "touch 0 660 300", "frames 3", "lift 0", "frames 3");
+		Run("touch 0 640 476", "frames 40", "lift 0", "frames 3", "touch 0 640 300", "frames 1", "touch 0 660 300", "frames 3", "lift 0", "frames 3");
 		Assert.Equal(0f, MaxHeight());
 		Run("touch 0 640 476", "frames 1", "touch 0 660 476", "frames 3", "lift 0", "frames 3");
 		Assert.True(MaxHeight() > 0f);
