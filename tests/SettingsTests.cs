@@ -1,0 +1,72 @@
+/*
+ * The settings panel behind the pause screen, through Settings as the example joins it: saving
+ * and a later run reading the values back, the first opening writing nothing, and back with and
+ * without the flash.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SettingsTests : SceneTest
+{
+	static bool Shown(string name) => ExampleHost.Find(name).transform.FindChild("Canvas").gameObject.activeSelf;
+
+	void OpenSettings()
+	{
+		Run("press PauseButton", "frames 1");
+		Assert.True(GameManager.Paused());
+		Run("press SettingsButton", "frames 1");
+		Assert.True(Shown("SettingsPanel"));
+		Assert.False(Shown("PauseScreen"));
+	}
+
+	[Fact]
+	public void SettingsAreSavedAndShownByTheNextRun()
+	{
+		OpenSettings();
+		Assert.Equal(1f, ExampleHost.Find("MasterSlider").GetComponent<Slider>().value);
+		Run("set MasterSlider 0.3", "press SubtitleToggle", "set LanguageDropdown 1", "press GraphicsButton", "frames 30");
+		Assert.False(Shown("SettingsPanel"));
+		Assert.True(Shown("GraphicsSettings"));
+		Run("press GraphicsBackButton", "frames 1", "press BackButton", "frames 30");
+		Assert.Equal("Flash", ExampleHost.Find("SettingsPanel").GetComponent<AudioSource>().lastPlayed.name);
+		Assert.False(Shown("SettingsPanel"));
+		Assert.True(Shown("PauseScreen"));
+		Assert.Equal((LocalizationManager.GameLanguage)1, LocalizationManager.m_This.CurrentLanguage);
+
+		PreviewLabs.PlayerPrefs.FileName = PreviewLabs.PlayerPrefs.FileName;
+		GameScene.Build();
+		Run("frames 2");
+		Assert.Equal((LocalizationManager.GameLanguage)1, LocalizationManager.m_This.CurrentLanguage);
+		Run("press PauseButton", "frames 1", "press SettingsButton", "frames 1");
+		Assert.Equal(0.3f, ExampleHost.Find("MasterSlider").GetComponent<Slider>().value);
+		Assert.False(ExampleHost.Find("SubtitleToggle").GetComponent<Toggle>().isOn);
+		Assert.Equal(1, ExampleHost.Find("LanguageDropdown").GetComponent<Dropdown>().value);
+	}
+
+	[Fact]
+	public void FirstOpeningWritesNothingBack()
+	{
+		OpenSettings();
+		Assert.False(PreviewLabs.PlayerPrefs.SystemHasKey("MasterVolume"));
+		Assert.False(PreviewLabs.PlayerPrefs.SystemHasKey("DialogVolume"));
+	}
+
+	[Fact]
+	public void BackWaitsForTheFlashOrClosesAtOnce()
+	{
+		OpenSettings();
+		Run("press BackButton");
+		Assert.True(Shown("SettingsPanel"));
+		Run("frames 30");
+		Assert.False(Shown("SettingsPanel"));
+		Assert.True(Shown("PauseScreen"));
+
+		ExampleHost.Find("PauseScreen").GetComponent<PauseScreen>().m_WhiteScreenFlash = null;
+		bool closed = false;
+		Settings.m_This.Open(() => closed = true);
+		Run("press BackButton");
+		Assert.True(closed);
+		Assert.False(Shown("SettingsPanel"));
+	}
+}
