@@ -18,6 +18,7 @@ public abstract class SceneTest : IDisposable
 		PreviewLabs.PlayerPrefs.FileName = Path.Combine(m_Dir, "game.prefs");
 		Steamworks.SteamUserStats.FileName = Path.Combine(m_Dir, "steam.stats");
 		Steamworks.SteamAPI.Shutdown();
+		GameManager.m_Paused = false;
 		Console.SetOut(m_Out);
 		GameScene.Build();
 		Run("frames 2");
