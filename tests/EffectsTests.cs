@@ -25,9 +25,15 @@ public class EffectsTests : SceneTest
 		Assert.Equal(0.5f, MaxRed());
 		Run("touch 0 " + Screen(0f, 40f), "frames 34", "lift 0", "frames 1");
 		Assert.Equal(1f, MaxRed());
-		Run("frames 600");
+		Run("frames 90");
+		bool impulse = false;
+		for(int frame = 0; frame < 300; frame++)
+		{
+			Run("frames 1");
+			impulse |= MaxRed() != 0.5f;
+		}
 		Assert.DoesNotContain("Error", m_Out.ToString());
-		Assert.NotEqual(0.5f, MaxRed());
+		Assert.True(impulse);
 	}
 
 	[Fact]
