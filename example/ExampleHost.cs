@@ -179,8 +179,9 @@ public static class ExampleHost
 					output.WriteLine("    " + p.Name + " = " + value);
 				}
 			}
-			if (c is Animation)
-				foreach (AnimationState state in (Animation)c)
+			Animation animation = c as Animation;
+			if (animation != null)
+				foreach (AnimationState state in animation)
 					output.WriteLine("    state " + state.name + " speed " + Format(state.speed));
 			Animator animator = c as Animator;
 			if (animator != null)
@@ -191,10 +192,12 @@ public static class ExampleHost
 
 	static string Format(object value)
 	{
-		if (value is Mesh && (Mesh)value != null)
-			return "vertices " + Format(((Mesh)value).vertices) + " uv " + Format(((Mesh)value).uv) + " colors " + Format(((Mesh)value).colors);
-		if (value is Material && (Material)value != null)
-			return "color " + Format(((Material)value).color) + " queue " + ((Material)value).renderQueue + " texture " + Format(((Material)value).mainTexture);
+		Mesh mesh = value as Mesh;
+		if (mesh != null)
+			return "vertices " + Format(mesh.vertices) + " uv " + Format(mesh.uv) + " colors " + Format(mesh.colors);
+		Material material = value as Material;
+		if (material != null)
+			return "color " + Format(material.color) + " queue " + material.renderQueue + " texture " + Format(material.mainTexture);
 		if (value is UnityEngine.Object)
 			return (UnityEngine.Object)value == null ? "null" : ((UnityEngine.Object)value).name;
 		if (value == null)
