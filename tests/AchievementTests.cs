@@ -18,13 +18,6 @@ public class AchievementTests : SceneTest
 		return percent;
 	}
 
-	static void NextRun()
-	{
-		SteamAPI.Shutdown();
-		PreviewLabs.PlayerPrefs.FileName = PreviewLabs.PlayerPrefs.FileName;
-		GameScene.Build();
-	}
-
 	[Fact]
 	public void ProgressUnlockResetAndPageOnceStatsArrive()
 	{

@@ -13,10 +13,8 @@ public class EffectsTests : SceneTest
 	static string Screen(float x, float z)
 	{
 		Vector3 p = PlayerCamera.m_This.m_Camera.WorldToScreenPoint(new Vector3(x, 0f, z));
-		return p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + p.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		return System.FormattableString.Invariant($"{p.x} {p.y}");
 	}
-
-	static Color Tint(string name) => ExampleHost.Find(name).GetComponent<Renderer>().material.color;
 
 	[Fact]
 	public void PlaneRipplesInRedExceptOnEdgeCellsAndImpulsesStayInRange()
@@ -132,7 +130,7 @@ public class EffectsTests : SceneTest
 		Assert.Same(PlayerCamera.m_This.m_Camera, ExampleHost.Find("WorldCanvas").GetComponent<Canvas>().worldCamera);
 		Assert.Equal(3000, ExampleHost.Find("Glow").GetComponent<Renderer>().material.renderQueue);
 		Assert.Null(ExampleHost.Find("Glow").GetComponent<SetRenderQueue>());
-		Assert.Equal(new Color(0.4f, 0.6f, 1f, 1f), Tint("Tinted"));
+		Assert.Equal(new Color(0.4f, 0.6f, 1f, 1f), ExampleHost.Find("Tinted").GetComponent<Renderer>().material.color);
 		Run("call ScreenDebugText Log hello");
 		Assert.Equal("hello", ExampleHost.Find("DebugText").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Null(ExampleHost.Find("RotationGizmo").GetComponent<ShowRotationGizmo>());

@@ -17,11 +17,19 @@ public abstract class SceneTest : IDisposable
 	{
 		PreviewLabs.PlayerPrefs.FileName = Path.Combine(m_Dir, "game.prefs");
 		Steamworks.SteamUserStats.FileName = Path.Combine(m_Dir, "steam.stats");
-		Steamworks.SteamAPI.Shutdown();
-		GameManager.m_Paused = false;
 		Console.SetOut(m_Out);
-		GameScene.Build();
+		NextRun();
 		Run("frames 2");
+	}
+
+	// A fresh scene as a new run of the program starts it: Steam and the preferences read from
+	// their files again, the game unpaused; no frame has run yet.
+	protected static void NextRun()
+	{
+		Steamworks.SteamAPI.Shutdown();
+		PreviewLabs.PlayerPrefs.FileName = PreviewLabs.PlayerPrefs.FileName;
+		GameManager.m_Paused = false;
+		GameScene.Build();
 	}
 
 	protected void Run(params string[] lines)

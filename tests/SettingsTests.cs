@@ -34,8 +34,7 @@ public class SettingsTests : SceneTest
 		Assert.True(Shown("PauseScreen"));
 		Assert.Equal((LocalizationManager.GameLanguage)1, LocalizationManager.m_This.CurrentLanguage);
 
-		PreviewLabs.PlayerPrefs.FileName = PreviewLabs.PlayerPrefs.FileName;
-		GameScene.Build();
+		NextRun();
 		Run("frames 2");
 		Assert.Equal((LocalizationManager.GameLanguage)1, LocalizationManager.m_This.CurrentLanguage);
 		Run("press PauseButton", "frames 1", "press SettingsButton", "frames 1");
