@@ -91,7 +91,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		// The last clip played on it, by Play or PlayOneShot.
@@ -104,7 +103,6 @@ namespace UnityEngine
 
 	public class AudioLowPassFilter : Behaviour
 	{
-		public float cutoffFrequency = 5000f;
 	}
 
 	public class AudioReverbFilter : Behaviour { }

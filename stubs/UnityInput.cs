@@ -93,8 +93,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) => s_Now.Contains("mouse " + button) && !s_Was.Contains("mouse " + button);
 		public static bool GetMouseButtonUp(int button) => !s_Now.Contains("mouse " + button) && s_Was.Contains("mouse " + button);
 		public static bool GetButton(string name) => s_Now.Contains("button " + name);
-		public static bool GetButtonDown(string name) => s_Now.Contains("button " + name) && !s_Was.Contains("button " + name);
-		public static bool GetButtonUp(string name) => !s_Now.Contains("button " + name) && s_Was.Contains("button " + name);
 		public static float GetAxis(string name) => s_Axes.TryGetValue(name, out float v) ? v : 0f;
 		public static Vector3 mousePosition => s_Mouse;
 		public static bool anyKey => s_Now.Count > 0;
@@ -110,13 +108,6 @@ namespace UnityEngine
 		public static int height => s_Height;
 		// The host sets the screen's dots per inch; 0 when the device reports none.
 		public static float dpi { get; set; }
-		public static bool fullScreen { get; set; } = true;
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			s_Width = width;
-			s_Height = height;
-			fullScreen = fullscreen;
-		}
 	}
 
 	public enum CursorLockMode { None, Locked, Confined }

@@ -141,7 +141,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color white => new Color(1f, 1f, 1f, 1f);
 		public static Color black => new Color(0f, 0f, 0f, 1f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
 		public static Color Lerp(Color x, Color y, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -159,7 +158,6 @@ namespace UnityEngine
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int i) => Math.Abs(i);
 		public static float Min(float a, float b) => Math.Min(a, b);
@@ -168,23 +166,15 @@ namespace UnityEngine
 		public static int Max(int a, int b) => Math.Max(a, b);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Tan(float f) => (float)Math.Tan(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
 		public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f);
-		public static float MoveTowards(float current, float target, float maxDelta) =>
-			Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
 	}
 
 	public struct Bounds
@@ -226,7 +216,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random s_Random = new System.Random(1);
-		public static void InitState(int seed) { s_Random = new System.Random(seed); }
 		public static float value => (float)s_Random.NextDouble();
 		public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
 		public static int Range(int min, int max) => max > min ? s_Random.Next(min, max) : min;

@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) { FrameLoop.Destroy(o); }
 		public static void Destroy(Object o, float delay) { FrameLoop.Destroy(o); }
-		public static void DontDestroyOnLoad(Object o) { }
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
@@ -251,8 +250,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => FrameLoop.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) { if(routine != null) routine.m_Done = true; }
 		public void StopCoroutine(IEnumerator routine) { FrameLoop.StopCoroutines(this, routine); }
-		public void StopAllCoroutines() { FrameLoop.StopCoroutines(this, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public enum Space { World, Self }
@@ -310,7 +307,6 @@ namespace UnityEngine
 			set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
@@ -322,7 +318,6 @@ namespace UnityEngine
 			return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo)
@@ -360,7 +355,5 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute { }
 	public sealed class HideInInspector : Attribute { }
 	public sealed class SerializeField : Attribute { }
-	public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

@@ -132,7 +132,6 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		public float height = 2f;
-		public bool isGrounded => true;
 		internal override Bounds WorldBounds() => BoxBounds(center, new Vector3(radius * 2f, height, radius * 2f));
 		internal override bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => RaycastBox(ray, center, new Vector3(radius * 2f, height, radius * 2f), out hit, maxDistance);
 		public CollisionFlags Move(Vector3 motion)
@@ -162,7 +161,6 @@ namespace UnityEngine
 		// The project's layers: Unity's built-in ones, then the game's.
 		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Loading" };
 		public static int NameToLayer(string name) => Array.IndexOf(s_Names, name);
-		public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
 	}
 
 	public static class Physics

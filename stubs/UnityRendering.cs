@@ -39,18 +39,6 @@ namespace UnityEngine
 				bounds.Encapsulate(v);
 		}
 
-		public void RecalculateNormals()
-		{
-			m_Normals = new Vector3[m_Vertices.Length];
-			for(int i = 0; i + 2 < m_Triangles.Length; i += 3)
-			{
-				Vector3 n = Vector3.Cross(m_Vertices[m_Triangles[i + 1]] - m_Vertices[m_Triangles[i]], m_Vertices[m_Triangles[i + 2]] - m_Vertices[m_Triangles[i]]);
-				for(int k = 0; k < 3; k++)
-					m_Normals[m_Triangles[i + k]] += n;
-			}
-			for(int i = 0; i < m_Normals.Length; i++)
-				m_Normals[i] = m_Normals[i].normalized;
-		}
 	}
 
 	public class MeshFilter : Component
@@ -118,7 +106,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float aspect => (float)Screen.width / Screen.height;
 		public static Camera main => Object.FindObjectOfType<Camera>();
 
