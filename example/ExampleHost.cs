@@ -128,18 +128,18 @@ public static class ExampleHost
 			for (Type t = c.GetType(); t != null; t = t.BaseType)
 			{
 				MethodInfo m = t.GetMethods(ALL).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				FieldInfo f = t.GetField(method.Replace("set_", ""), ALL);
+				if (m == null && f != null && method.StartsWith("set_") && args.Length == 1)
+				{
+					f.SetValue(f.IsStatic ? null : c, Convert(args[0], f.FieldType));
+					return;
+				}
 				if (m == null)
 					continue;
 				object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 				object result = m.Invoke(m.IsStatic ? null : c, values);
 				if (m.ReturnType != typeof(void))
 					output.WriteLine(Format(result));
-				return;
-			}
-			FieldInfo f = c.GetType().GetField(method.Replace("set_", ""), ALL);
-			if (f != null && method.StartsWith("set_") && args.Length == 1)
-			{
-				f.SetValue(f.IsStatic ? null : c, Convert(args[0], f.FieldType));
 				return;
 			}
 		}
@@ -208,8 +208,7 @@ public static class ExampleHost
 			return "\"" + value + "\"";
 		if (value is IEnumerable && !(value is IDictionary))
 		{
-			var items = ((IEnumerable)value).Cast<object>().ToList();
-			return "[" + string.Join(", ", items.Take(8).Select(Format)) + (items.Count > 8 ? ", ... " + items.Count + " in all" : "") + "]";
+			return "[" + string.Join(", ", ((IEnumerable)value).Cast<object>().Select(Format)) + "]";
 		}
 		return System.Convert.ToString(value, INV);
 	}

@@ -105,6 +105,7 @@ public static class GameScene
 		HUD hud = hudObject.AddComponent<HUD>();
 		hud.m_PhotographyModeButton = Add<Button>("PhotographyButton", hudObject.transform);
 		hud.m_PhotographyModeButton.onClick.AddListener(player.ExecutePhotography);
+		hud.m_PhotographyModeButton.interactable = false;
 		hud.m_PauseButton = Add<Button>("PauseButton", Make("PauseButtons", hudObject.transform, Vector3.zero).transform);
 		hud.m_PauseButton.onClick.AddListener(hud.OnPauseButton);
 		hud.m_ShowPhotographyHUD = true;
@@ -132,7 +133,8 @@ public static class GameScene
 		(settings.m_MusicSlider = Add<Slider>("MusicSlider", panel)).onValueChanged.AddListener(settings.AdjustMusicVolume);
 		(settings.m_SoundSlider = Add<Slider>("SoundSlider", panel)).onValueChanged.AddListener(settings.AdjustSoundVolume);
 		(settings.m_DialogSlider = Add<Slider>("DialogSlider", panel)).onValueChanged.AddListener(settings.AdjustDialogVolume);
-		(settings.m_SubtitleToggle = Add<Toggle>("SubtitleToggle", panel)).onValueChanged.AddListener(on => settings.ToggleSubtitlesShowing());
+		(settings.m_SubtitleToggle = Add<Toggle>("SubtitleToggle", panel)).isOn = true;
+		settings.m_SubtitleToggle.onValueChanged.AddListener(on => settings.ToggleSubtitlesShowing());
 		settings.m_LanguageDropdown = Add<Dropdown>("LanguageDropdown", panel);
 		foreach(string language in System.Enum.GetNames(typeof(LocalizationManager.GameLanguage)))
 			settings.m_LanguageDropdown.options.Add(new Dropdown.OptionData(language));
@@ -181,6 +183,8 @@ public static class GameScene
 		walk.m_WalkingWith = playerObject;
 		walk.m_CatchUpClips = Clips(companion.transform, "CatchUpClips");
 		walk.m_ComfyClips = Clips(companion.transform, "ComfyClips");
+		walk.OnWait += () => Debug.Log("Companion waits");
+		walk.OnGo += () => Debug.Log("Companion goes on");
 
 		// The water: a 21 by 21 cell mesh, and a 20 by 20 cell plane on the Loading layer.
 		GameObject water = Make("Water", root, new Vector3(0f, 0f, 20f));
@@ -236,8 +240,10 @@ public static class GameScene
 		Add<ShowRotationGizmo>("RotationGizmo", root);
 		Add<ShowColliderAlways>("ColliderAlways", root);
 
-		// The intro movie, after the HUD whose escape input it clears.
-		Add<StreamMovieAsset>("IntroMovie", root).m_FileName = "Intro.mp4";
+		// The intro movie, after the HUD whose escape input it clears until the movie ends.
+		StreamMovieAsset movie = Add<StreamMovieAsset>("IntroMovie", root);
+		movie.m_FileName = "Intro.mp4";
+		movie.OnMovieEnded += () => hud.m_GetEscapeInput = true;
 		scene.SetActive(true);
 		Player.SetTargetDistances(2f, 25f);
 	}

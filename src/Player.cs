@@ -747,6 +747,7 @@ public class Player : NPC
         // Show the camera and stop the cutscene
         HUD.m_This.m_PauseButton.gameObject.SetActive(true);
         HUD.m_This.m_PauseButton.transform.parent.gameObject.SetActive(true);
+        HUD.m_This.m_PhotographyModeButton.interactable = m_PhotographyEnabled;
         m_ExitLayerWeightCoroutineFlag = false;
     }
 

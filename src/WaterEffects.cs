@@ -142,11 +142,11 @@ public class WaterEffects : MonoBehaviour
                 float row = markZ / yStep;
 
                 // Only drag states stamp a ripple, so a touch that never moves leaves the water
-                // still.
+                // still. The cell is kept one from every edge, as RippleAtPoint needs.
                 if(inputs[index].GetInputState() == InputState.DragBegin ||
                     inputs[index].GetInputState() == InputState.Drag)
                 {
-                    RippleAtPoint((int)column, (int)row);
+                    RippleAtPoint(Mathf.Clamp((int)column, 1, m_Cols - 1), Mathf.Clamp((int)row, 1, m_Rows - 1));
                 }		
             }
         }

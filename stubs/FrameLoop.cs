@@ -22,9 +22,11 @@ namespace UnityEngine
 		static List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 
-		// Clears every object and timer, for a fresh scene.
+		// Destroys every object, as loading a new scene does, and clears the timers, for a fresh scene.
 		public static void Reset()
 		{
+			foreach(GameObject go in s_Objects.ToArray())
+				DestroyObject(go);
 			s_Objects.Clear();
 			s_Awoken.Clear();
 			s_Started.Clear();
@@ -270,9 +272,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 	}
 }

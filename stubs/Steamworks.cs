@@ -99,14 +99,15 @@ namespace Steamworks
 	{
 		static string s_FileName = "steam.stats";
 		static Dictionary<string, float> s_Stats;
-		// Each achievement's progress, 0 to 1; 1 once unlocked.
+		// Each achievement's progress, 0 to 1, and the unlocked ones.
 		static Dictionary<string, float> s_Achievements;
+		static HashSet<string> s_Unlocked;
 
 		// Setting it forgets the loaded stats, so the next call reads the file at that place.
 		public static string FileName
 		{
 			get { return s_FileName; }
-			set { s_FileName = value; s_Stats = null; s_Achievements = null; }
+			set { s_FileName = value; s_Stats = null; }
 		}
 
 		static void Load()
@@ -115,12 +116,16 @@ namespace Steamworks
 				return;
 			s_Stats = new Dictionary<string, float>();
 			s_Achievements = new Dictionary<string, float>();
+			s_Unlocked = new HashSet<string>();
 			if (!File.Exists(s_FileName))
 				return;
 			foreach (string line in File.ReadAllLines(s_FileName))
 			{
 				string[] f = line.Split('\t');
-				(f[0] == "stat" ? s_Stats : s_Achievements)[f[1]] = float.Parse(f[2], CultureInfo.InvariantCulture);
+				if (f[0] == "unlocked")
+					s_Unlocked.Add(f[1]);
+				else
+					(f[0] == "stat" ? s_Stats : s_Achievements)[f[1]] = float.Parse(f[2], CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -140,8 +145,7 @@ namespace Steamworks
 		public static bool IndicateAchievementProgress(string pchName, uint nCurProgress, uint nMaxProgress)
 		{
 			Load();
-			float percent;
-			if (s_Achievements.TryGetValue(pchName, out percent) && percent >= 1f)
+			if (s_Unlocked.Contains(pchName))
 				return false;
 			s_Achievements[pchName] = (float)nCurProgress / nMaxProgress;
 			return true;
@@ -150,13 +154,18 @@ namespace Steamworks
 		public static bool SetAchievement(string pchName)
 		{
 			Load();
-			s_Achievements[pchName] = 1f;
+			s_Unlocked.Add(pchName);
 			return true;
 		}
 
 		public static bool GetAchievementAchievedPercent(string pchName, out float pflPercent)
 		{
 			Load();
+			if (s_Unlocked.Contains(pchName))
+			{
+				pflPercent = 1f;
+				return true;
+			}
 			return s_Achievements.TryGetValue(pchName, out pflPercent);
 		}
 
@@ -165,7 +174,10 @@ namespace Steamworks
 			Load();
 			s_Stats.Clear();
 			if (bAchievementsToo)
+			{
 				s_Achievements.Clear();
+				s_Unlocked.Clear();
+			}
 			return true;
 		}
 
@@ -174,7 +186,8 @@ namespace Steamworks
 			Load();
 			File.WriteAllLines(s_FileName,
 				s_Stats.Select(p => "stat\t" + p.Key + "\t" + p.Value.ToString("R", CultureInfo.InvariantCulture)).Concat(
-				s_Achievements.Select(p => "achievement\t" + p.Key + "\t" + p.Value.ToString("R", CultureInfo.InvariantCulture))));
+				s_Achievements.Select(p => "achievement\t" + p.Key + "\t" + p.Value.ToString("R", CultureInfo.InvariantCulture))).Concat(
+				s_Unlocked.Select(name => "unlocked\t" + name)));
 			return true;
 		}
 	}

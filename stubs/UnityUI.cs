@@ -86,7 +86,6 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public class RawImage : Graphic
@@ -97,7 +96,14 @@ namespace UnityEngine.UI
 	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
-		public bool IsInteractable() => interactable && enabled;
+		// As in Unity, a CanvasGroup above the control that is not interactable turns it off too.
+		public bool IsInteractable()
+		{
+			for(Transform t = transform; t != null; t = t.parent)
+				if(t.GetComponent<CanvasGroup>() is CanvasGroup group && !group.interactable)
+					return false;
+			return interactable && enabled;
+		}
 	}
 
 	public class Button : Selectable

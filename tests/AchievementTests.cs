@@ -25,7 +25,7 @@ public class AchievementTests : SceneTest
 		Assert.Equal(0.55f, AchievementManager.GetAchievementProgress(A.PhotoAlbum), 3);
 		Assert.Equal(SteamUser.GetSteamID().ToString(), AchievementManager.GetID());
 		Run("call AchievementManager UnlockAchievement FirstPhoto");
-		Assert.Contains("achievement\tFirstPhoto\t1", File.ReadAllText(SteamUserStats.FileName));
+		Assert.Contains("unlocked\tFirstPhoto", File.ReadAllText(SteamUserStats.FileName));
 		Run("call AchievementManager ResetAchievements");
 		Assert.Equal(0f, Steam(A.FirstPhoto));
 		Assert.DoesNotContain("FirstPhoto", File.ReadAllText(SteamUserStats.FileName));
@@ -62,7 +62,8 @@ public class AchievementTests : SceneTest
 		Run("frames 2");
 		Assert.Equal(0.7f, AchievementManager.GetAchievementProgress(A.PhotoAlbum), 3);
 		Assert.Equal(0.3f, Steam(A.FirstPhoto), 3);
-		Assert.Equal(1f, Steam(A.RockThrower));
+		SteamUserStats.StoreStats();
+		Assert.Contains("unlocked\tRockThrower", File.ReadAllText(SteamUserStats.FileName));
 	}
 
 	[Fact]

@@ -101,13 +101,14 @@ public class EffectsTests : SceneTest
 	public void MoviePlaysWithItsOptionsAndEnds()
 	{
 		Assert.Contains("Handheld plays Intro.mp4 (Hidden, Fill)", m_Out.ToString());
-		Assert.False(HUD.m_This.m_GetEscapeInput);
 		StreamMovieAsset movie = ExampleHost.Find("IntroMovie").GetComponent<StreamMovieAsset>();
 		bool ended = false;
 		movie.OnMovieEnded += () => ended = true;
 		Run("call IntroMovie PlayMovie Outro.mp4 true true null");
 		Assert.Contains("Handheld plays Outro.mp4 (CancelOnInput, AspectFit)", m_Out.ToString());
 		Assert.True(ended);
+		Run("key Escape", "frames 1");
+		Assert.True(GameManager.Paused());
 	}
 
 	[Fact]

@@ -21,9 +21,14 @@ public class PhotographyTests : SceneTest
 		Run("key C", "frames 1", "release C", "press PhotographyButton", "frames 1");
 		Assert.Equal(NPCState.Free, Player.PlayerState);
 
+		// The look bounds are measured from the node's rotation.
+		ExampleHost.Find("PhotographyNode").transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 		EnterPhotography("press PhotographyButton");
+		PhotographySounds sounds = Object.FindObjectOfType<PhotographySounds>();
+		Assert.True(sounds.m_LowFilter.enabled && sounds.m_ReverbFilter.enabled);
+		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
 		Run("touch 0 640 360", "frames 1", "touch 0 660 360", "frames 1", "touch 0 1260 100", "frames 60", "lift 0", "frames 2");
-		Assert.Equal(40f, m_Camera.transform.eulerAngles.y, 1f);
+		Assert.Equal(130f, m_Camera.transform.eulerAngles.y, 1f);
 		Assert.Equal(20f, m_Camera.transform.eulerAngles.x, 1f);
 
 		Run("touch 0 540 360", "touch 1 740 360", "frames 1", "touch 0 440 360", "touch 1 840 360", "frames 1",
@@ -33,6 +38,9 @@ public class PhotographyTests : SceneTest
 		Run("call Managers ExitPhotography");
 		Assert.Equal(60f, m_Camera.fieldOfView);
 		Assert.Equal(NPCState.Free, Player.PlayerState);
+		Assert.Equal(CursorLockMode.None, Cursor.lockState);
+		Run("frames 1");
+		Assert.False(sounds.m_LowFilter.enabled || sounds.m_ReverbFilter.enabled);
 	}
 
 	[Fact]
@@ -52,7 +60,7 @@ public class PhotographyTests : SceneTest
 		Assert.Equal(new Vector3(0f, 1.6f, 10f), photo.m_Position);
 		Assert.Equal(NPCState.Free, Player.PlayerState);
 
-		EnterPhotography("key C");
+		EnterPhotography("press PhotographyButton");
 		Run("press TakePhotoButton", "mouse 640 360", "click 0", "frames 20", "unclick 0", "frames 1");
 		Assert.Equal(2, PhotographyManager.m_This.m_Photographs.Count);
 

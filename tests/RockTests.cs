@@ -23,14 +23,14 @@ public class RockTests : SceneTest
 
 		Run("call Player set_m_RockThrowingEnabled true");
 		PickUp();
-		Run("touch 0 640 300", "frames 1", "touch 0 700 354", "frames 1", "touch 0 740 390", "frames 1", "lift 0", "frames 2",
+		Run("touch 0 640 300", "frames 1", "touch 0 580 354", "frames 1", "touch 0 540 390", "frames 1", "lift 0", "frames 2",
 			"call Player ReleaseRock", "frames 90");
-		Assert.True(Destroyed("TargetRight"));
-		Assert.False(Destroyed("TargetLeft"));
+		Assert.True(Destroyed("TargetLeft"));
+		Assert.False(Destroyed("TargetRight"));
 
 		Run("call Player set_m_RockAutoAim true", "call Player PickupRock", "call Player PickupFinished",
 			"click 0", "frames 1", "unclick 0", "frames 1", "call Player ReleaseRock", "frames 90");
-		Assert.True(Destroyed("TargetLeft"));
+		Assert.True(Destroyed("TargetRight"));
 
 		Run("call Player PickupRock", "call Player PickupFinished", "touch 0 640 300", "frames 1", "touch 0 740 300", "frames 1",
 			"lift 0", "frames 2", "call Player ReleaseRock", "frames 2");

@@ -22,10 +22,11 @@ public abstract class SceneTest : IDisposable
 		Run("frames 2");
 	}
 
-	// A fresh scene as a new run of the program starts it: Steam and the preferences read from
-	// their files again, the game unpaused; no frame has run yet.
+	// A fresh scene as a new run of the program starts it: the old scene ends, Steam and the
+	// preferences read from their files again, the game unpaused; no frame has run yet.
 	protected static void NextRun()
 	{
+		UnityEngine.FrameLoop.Reset();
 		Steamworks.SteamAPI.Shutdown();
 		PreviewLabs.PlayerPrefs.FileName = PreviewLabs.PlayerPrefs.FileName;
 		GameManager.m_Paused = false;

@@ -25,11 +25,10 @@ public class SettingsTests : SceneTest
 	{
 		OpenSettings();
 		Assert.Equal(1f, ExampleHost.Find("MasterSlider").GetComponent<Slider>().value);
-		Run("set MasterSlider 0.3", "press SubtitleToggle", "set LanguageDropdown 1", "press GraphicsButton", "frames 30");
+		Run("set MasterSlider 0.3", "set MusicSlider 0.4", "set SoundSlider 0.5", "set DialogSlider 0.6", "press SubtitleToggle", "set LanguageDropdown 1", "press GraphicsButton", "frames 30");
 		Assert.False(Shown("SettingsPanel"));
 		Assert.True(Shown("GraphicsSettings"));
 		Run("press GraphicsBackButton", "frames 1", "press BackButton", "frames 30");
-		Assert.Equal("Flash", ExampleHost.Find("SettingsPanel").GetComponent<AudioSource>().lastPlayed.name);
 		Assert.False(Shown("SettingsPanel"));
 		Assert.True(Shown("PauseScreen"));
 		Assert.Equal((LocalizationManager.GameLanguage)1, LocalizationManager.m_This.CurrentLanguage);
@@ -38,7 +37,9 @@ public class SettingsTests : SceneTest
 		Run("frames 2");
 		Assert.Equal((LocalizationManager.GameLanguage)1, LocalizationManager.m_This.CurrentLanguage);
 		Run("press PauseButton", "frames 1", "press SettingsButton", "frames 1");
-		Assert.Equal(0.3f, ExampleHost.Find("MasterSlider").GetComponent<Slider>().value);
+		string[] sliders = { "MasterSlider", "MusicSlider", "SoundSlider", "DialogSlider" };
+		for(int i = 0; i < sliders.Length; i++)
+			Assert.Equal(0.3f + 0.1f * i, ExampleHost.Find(sliders[i]).GetComponent<Slider>().value, 3);
 		Assert.False(ExampleHost.Find("SubtitleToggle").GetComponent<Toggle>().isOn);
 		Assert.Equal(1, ExampleHost.Find("LanguageDropdown").GetComponent<Dropdown>().value);
 	}
@@ -47,8 +48,8 @@ public class SettingsTests : SceneTest
 	public void FirstOpeningWritesNothingBack()
 	{
 		OpenSettings();
-		Assert.False(PreviewLabs.PlayerPrefs.SystemHasKey("MasterVolume"));
-		Assert.False(PreviewLabs.PlayerPrefs.SystemHasKey("DialogVolume"));
+		foreach(string key in new string[] { "MasterVolume", "MusicVolume", "SoundVolume", "DialogVolume", "Subtitles", "Language" })
+			Assert.False(PreviewLabs.PlayerPrefs.SystemHasKey(key));
 	}
 
 	[Fact]
@@ -57,6 +58,9 @@ public class SettingsTests : SceneTest
 		OpenSettings();
 		Run("press BackButton");
 		Assert.True(Shown("SettingsPanel"));
+		Assert.Equal("Flash", ExampleHost.Find("SettingsPanel").GetComponent<AudioSource>().lastPlayed.name);
+		Run("press GraphicsButton");
+		Assert.Contains("GraphicsButton is not interactable", m_Out.ToString());
 		Run("frames 30");
 		Assert.False(Shown("SettingsPanel"));
 		Assert.True(Shown("PauseScreen"));

@@ -93,20 +93,20 @@ public class VolumeTests : SceneTest
 	{
 		Walktogether walk = ExampleHost.Find("Companion").GetComponent<Walktogether>();
 		AudioSource audio = walk.GetComponent<AudioSource>();
-		int waits = 0, goes = 0;
-		walk.OnWait += () => waits++;
-		walk.OnGo += () => goes++;
+		// The example logs OnWait and OnGo.
+		int Waits() => m_Out.ToString().Split("Companion waits").Length - 1;
+		int Goes() => m_Out.ToString().Split("Companion goes on").Length - 1;
 		Run("call Companion ToggleWalktogether true", "place Player 0 0 -10", "frames 30");
-		Assert.Equal(1, waits);
+		Assert.Equal(1, Waits());
 		Assert.StartsWith("CatchUpClips", audio.clip.name);
 		audio.Stop();
 		Run("place Player 2 0 -4", "frames 30");
-		Assert.Equal(0, goes);
+		Assert.Equal(0, Goes());
 		Run("place Player 2 0 -1", "frames 30");
-		Assert.Equal(1, goes);
+		Assert.Equal(1, Goes());
 		Assert.False(audio.isPlaying);
 		Run("frames 600");
-		Assert.Equal(1, waits);
+		Assert.Equal(1, Waits());
 		Assert.StartsWith("ComfyClips", audio.clip.name);
 	}
 }

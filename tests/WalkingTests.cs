@@ -12,7 +12,7 @@ public class WalkingTests : SceneTest
 	[Fact]
 	public void TouchDragTurnsAndWalksThePlayer()
 	{
-		Run("touch 0 640 360", "frames 1", "touch 0 650 360", "frames 30");
+		Run("touch 0 640 360", "frames 1", "touch 0 660 360", "frames 30");
 		Assert.Equal(0f, m_Animator.GetFloat(NPC.MOVE_SPEED));
 
 		Run("touch 0 740 360", "frames 60");

@@ -1,6 +1,6 @@
 /*
- * Water ripples: a drag across the water mesh raises it around the touched cell without leaving
- * the buffers; a still touch, or a drag over another collider, leaves the water alone.
+ * Water ripples: a drag across the water mesh, up to its edges, raises it around the touched cell
+ * without leaving the buffers; a still touch, or a drag over another collider, leaves the water alone.
  */
 using UnityEngine;
 using Xunit;
@@ -22,6 +22,8 @@ public class WaterTests : SceneTest
 		Assert.Equal(0f, MaxHeight());
 		Run("touch 0 640 476", "frames 1", "touch 0 660 476", "frames 3", "lift 0", "frames 3");
 		Assert.True(MaxHeight() > 0f);
+		// A drag at the far corner stays one cell inside the edges.
+		Run("touch 0 729 491", "frames 1", "touch 0 729 506", "frames 3", "lift 0", "frames 3");
 		Assert.DoesNotContain("Error", m_Out.ToString());
 	}
 }
