@@ -28,7 +28,9 @@ public static class GameScene
 			for(int x = 0; x <= cells; x++)
 			{
 				v.Add(new Vector3(x * size / cells - size / 2f, 0f, z * size / cells - size / 2f));
-				uv.Add(new Vector2((float)x / cells, (float)z / cells));
+				// u and v are 1 on the minimum x and z corner and 0 on the maximum, as the water
+				// scripts count a touch's cell from the far end of the uv.
+				uv.Add(new Vector2(1f - (float)x / cells, 1f - (float)z / cells));
 			}
 		for(int z = 0; z < cells; z++)
 			for(int x = 0; x < cells; x++)

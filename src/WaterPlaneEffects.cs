@@ -81,14 +81,16 @@ public class WaterPlaneEffects : MonoBehaviour
             m_Buffer2[i] = 0;
         }
 
-        // Edge cells are the whole first and last rows, plus the first index of each later row and
-        // the index after it. With a side of 21, this adds 21, 22, 42, 43 and so on.
+        // Edge cells, at the stride of m_Dimension, are the whole first row and the last two rows
+        // (RippleAtPoint's stride of m_Dimension + 1 reaches past the buffers from either), plus
+        // the first index of each later row and the index after it. With a side of 21, this adds
+        // 21, 22, 42, 43 and so on.
         for (int i = 0; i < m_Dimension; ++i)
         {
             m_EdgeIndices.Add(i);
         }
         
-        for (int i = m_VertexCount - m_Dimension; i < m_VertexCount; ++i)
+        for (int i = m_VertexCount - 2 * m_Dimension; i < m_VertexCount; ++i)
         {
             m_EdgeIndices.Add(i);
         }
@@ -194,13 +196,13 @@ public class WaterPlaneEffects : MonoBehaviour
 
 
                     // Unlike the mesh-height version, holding still also keeps stamping ripples.
-                    // Cells found in the edge list are skipped.
+                    // Cells found in the edge list, looked up at its stride, are skipped.
                     if (inputs[i].GetInputState() == InputState.DragBegin ||
                         inputs[i].GetInputState() == InputState.Drag ||
                         inputs[i].GetInputState() == InputState.Hold ||
                         inputs[i].GetInputState() == InputState.HoldBegin)
                     {
-						int idx = row * (m_Dimension + 1) + column;
+						int idx = row * m_Dimension + column;
 						if(!m_EdgeIndices.Contains(idx))
 						{
 							RippleAtPoint(column, row);

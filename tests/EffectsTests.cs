@@ -19,9 +19,17 @@ public class EffectsTests : SceneTest
 	[Fact]
 	public void PlaneRipplesInRedExceptOnEdgeCellsAndImpulsesStayInRange()
 	{
-		Run("touch 0 " + Screen(-0.5f, 40f), "frames 34", "lift 0", "frames 1");
-		Assert.Equal(0.5f, MaxRed());
-		Run("touch 0 " + Screen(0f, 40f), "frames 34", "lift 0", "frames 1");
+		// The corners, the near, far and left edges and the far edge's second row are skipped,
+		// each in a new run, before its first impulse.
+		foreach(float x in new float[] { -4.99f, 0f, 4.99f })
+			foreach(float z in new float[] { 35.01f, 40f, 44.3f, 44.99f })
+				if(z != 40f || x < 0f)
+				{
+					NextRun();
+					Run("frames 2", "touch 0 " + Screen(x, z), "frames 34", "lift 0", "frames 1");
+					Assert.Equal(0.5f, MaxRed());
+				}
+		Run("touch 0 " + Screen(4.99f, 40f), "frames 34", "lift 0", "touch 0 " + Screen(0f, 40f), "frames 34", "lift 0", "frames 1");
 		Assert.Equal(1f, MaxRed());
 		Run("frames 90");
 		bool impulse = false;

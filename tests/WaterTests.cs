@@ -2,17 +2,28 @@
  * Water ripples: a drag across the water mesh, up to its edges, raises it around the touched cell
  * without leaving the buffers; a still touch, or a drag over another collider, leaves the water alone.
  */
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class WaterTests : SceneTest
 {
-	static float MaxHeight()
+	static float MaxHeight(System.Func<Vector3, bool> where = null)
 	{
 		float max = 0f;
-		foreach(Vector3 v in ExampleHost.Find("Water").GetComponent<MeshFilter>().mesh.vertices)
+		foreach(Vector3 v in ExampleHost.Find("Water").GetComponent<MeshFilter>().mesh.vertices.Where(where ?? (v => true)))
 			max = Mathf.Max(max, Mathf.Abs(v.y));
 		return max;
+	}
+
+	[Fact]
+	public void DragRipplesTheSideUnderTheFinger()
+	{
+		Run("touch 0 540 476", "frames 1", "touch 0 555 476", "frames 1");
+		Assert.True(MaxHeight(v => v.x < 0f) > MaxHeight(v => v.x > 0f));
+		NextRun();
+		Run("frames 2", "touch 0 740 476", "frames 1", "touch 0 725 476", "frames 1");
+		Assert.True(MaxHeight(v => v.x > 0f) > MaxHeight(v => v.x < 0f));
 	}
 
 	[Fact]
