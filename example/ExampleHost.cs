@@ -128,14 +128,16 @@ public static class ExampleHost
 			for (Type t = c.GetType(); t != null; t = t.BaseType)
 			{
 				MethodInfo m = t.GetMethods(ALL).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-				FieldInfo f = t.GetField(method.Replace("set_", ""), ALL);
-				if (m == null && f != null && method.StartsWith("set_") && args.Length == 1)
-				{
-					f.SetValue(f.IsStatic ? null : c, Convert(args[0], f.FieldType));
-					return;
-				}
 				if (m == null)
+				{
+					FieldInfo f = t.GetField(method.Replace("set_", ""), ALL);
+					if (f != null && method.StartsWith("set_") && args.Length == 1)
+					{
+						f.SetValue(f.IsStatic ? null : c, Convert(args[0], f.FieldType));
+						return;
+					}
 					continue;
+				}
 				object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 				object result = m.Invoke(m.IsStatic ? null : c, values);
 				if (m.ReturnType != typeof(void))
