@@ -509,6 +509,7 @@ public class Player : NPC
                 case InputState.DownBegin:
                 case InputState.Pending:
                     m_TouchOrigin = m_TrackedWalkInput.m_CurrentPosition;
+                    m_LastTouchPosition = m_TrackedWalkInput.m_CurrentPosition;
                     break;
                 case InputState.Down:
                 case InputState.HoldBegin:
@@ -551,8 +552,8 @@ public class Player : NPC
                     else
                     {
                         direction = m_TouchDirection.normalized;
-                        // Reset the direction to be maintained
-                        m_MaintainedTouchDirection = Vector3.one;
+                        // Keep this direction, to be maintained
+                        m_MaintainedTouchDirection = m_TouchDirection;
                     }
                     // The player is supplying directions and running speed is
                     // enabled
@@ -1159,9 +1160,9 @@ public class Player : NPC
         m_IsTouched = false;
         if (m_IsRandomizedPositon)
         {
-            mouseX = Random.Range(-m_BoundX * 0.8f, m_BoundX * 0.8f);
-            mouseY = Random.Range(-m_BoundY * 0.8f, m_BoundY * 0.8f);
-            Quaternion tempRot = m_OriginalRotation * Quaternion.AngleAxis(mouseX, Vector3.up) * Quaternion.AngleAxis(mouseY, Vector3.left);
+            mouseY = Random.Range(-m_BoundX * 0.8f, m_BoundX * 0.8f);
+            mouseX = Random.Range(-m_BoundY * 0.8f, m_BoundY * 0.8f);
+            Quaternion tempRot = m_OriginalRotation * Quaternion.AngleAxis(mouseY, Vector3.up) * Quaternion.AngleAxis(mouseX, Vector3.right);
 
             m_This.m_FirstPersonViewController.transform.eulerAngles = new Vector3(tempRot.eulerAngles.x, tempRot.eulerAngles.y, 0);
         }
@@ -1259,7 +1260,7 @@ public class Player : NPC
 
         // If the key is not being held down and the player is not throwing
         // the force idle
-        if (!m_RockThrowingHeld && m_State != RockThrowingState.Throwing)
+        else if (!m_RockThrowingHeld && m_State != RockThrowingState.Throwing)
         {
             ForceIdle();
             Colosseum.PlayAct(m_OnRockThrowingCancelledAct);
@@ -1300,9 +1301,9 @@ public class Player : NPC
                     continue;
 
                 singleTargetPos = playerCam.WorldToScreenPoint(m_Targets[i].transform.position);
-                singleTargetPos.z = 0;
                 if (singleTargetPos.x > 0 && singleTargetPos.x < Screen.width && singleTargetPos.y > 0 && singleTargetPos.y < Screen.height && singleTargetPos.z >= 0)
                 {
+                    singleTargetPos.z = 0;
                     // Dot product check to see how close it is to the direction (if aproximated)
                     if (Vector3.Dot((singleTargetPos - playerPosOnScreen).normalized, dragDeltaNormalized) > 0.93f)
                     {
@@ -1434,6 +1435,7 @@ public class Player : NPC
                         m_CurrentRock.PrepareThrow(this, validScreenTargetPositions[closestIndex] + m_CurrentRock.m_Offset, 0.5f);
 
                         Vector3 lookAt = validScreenTargetPositions[closestIndex] - Position();
+                        m_This.transform.rotation = Quaternion.LookRotation(lookAt, Vector3.up);
                         m_State = RockThrowingState.Throwing;
                         m_Animator.SetTrigger(ROCK_THROW);
                         m_Animator.SetFloat(ROCK_FORCE, m_CurrentRock.GetPower());

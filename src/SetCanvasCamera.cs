@@ -1,6 +1,6 @@
 /*
  * Subscribes in Awake to the scene-start event, then gives a non-overlay canvas the player camera,
- * skipping if this component was destroyed.
+ * skipping if this component was destroyed; unsubscribes when destroyed.
  */
 using UnityEngine;
 
@@ -12,6 +12,11 @@ public class SetCanvasCamera : MonoBehaviour {
 	void Awake()
 	{
 		EventManager.OnSceneStart += SceneStart;
+	}
+
+	void OnDestroy()
+	{
+		EventManager.OnSceneStart -= SceneStart;
 	}
 	// Use this for initialization
 	void SceneStart () {

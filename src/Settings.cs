@@ -155,7 +155,7 @@ public class Settings : BaseUI
 		}
 		else
 		{
-			Close();
+			_openPause();
 		}
 	}
 

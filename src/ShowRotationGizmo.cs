@@ -10,7 +10,10 @@ public class ShowRotationGizmo : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		Destroy(this);
+		if(Application.isPlaying)
+			Destroy(this);
+		else
+			DestroyImmediate(this);
 	}
 
 }

@@ -88,7 +88,7 @@ public class SpritesheetPolygon : MonoBehaviour
 			uvbase + new Vector2(widthInTile,heightInTile),
 			uvbase + new Vector2(0,0),
 			uvbase + new Vector2(widthInTile,0),};
-		mesh.normals = new Vector3[]{new Vector3(0, 1, 0),new Vector3(0, 1, 0),new Vector3(0, 1, 0),new Vector3(0, 1, 0)};
+		mesh.normals = new Vector3[]{new Vector3(0, 0, -1),new Vector3(0, 0, -1),new Vector3(0, 0, -1),new Vector3(0, 0, -1)};
 		mesh.triangles = new int[]{0,1,2, 2,1,3};
 		mf.mesh = mesh;
 	}

@@ -7,7 +7,7 @@
 using UnityEngine;
 using FullInspector;
 
-[RequireComponent(typeof(Collision))]
+[RequireComponent(typeof(Collider))]
 public class VolumeTrigger : BaseBehavior
 {
 	public TriggerTime m_WhenToTrigger;
@@ -61,6 +61,11 @@ public class VolumeTrigger : BaseBehavior
 		{
 			Player.m_This.m_FirstPersonPhotographyNode = null;
 			Player.m_This.m_PhotographyEnabled = false;
+
+			if(m_CallOnce)
+			{
+				gameObject.SetActive(false);
+			}
 		}
 	}
 
@@ -88,10 +93,10 @@ public class VolumeTrigger : BaseBehavior
 
 	void TryExecute(Collider other)
 	{
-		// With m_CallOnce set, the first call passes whatever the timer says; otherwise the
+		// With m_CallOnce set, only the first call passes, whatever the timer says; otherwise the
 		// cooldown must have run out. Example: with m_Cooldown at 2, stay events after an
 		// execution are ignored for about two seconds while Update counts the timer down.
-		if( (m_CallOnce && !m_HasBeenCalled) || m_CooldownTimer <= 0)
+		if( (m_CallOnce && !m_HasBeenCalled) || (!m_CallOnce && m_CooldownTimer <= 0))
 		{
 			Execute(other);
 		}
@@ -125,10 +130,11 @@ public class VolumeTrigger : BaseBehavior
 		m_CooldownTimer = m_Cooldown;
 		m_HasBeenCalled = true;
 
-		if(m_CallOnce)
+		if(m_CallOnce && (m_PhotographyNode == null || Player.m_This.m_FirstPersonPhotographyNode != m_PhotographyNode))
 		{
-			// Deactivating the object stops all further trigger callbacks, which is what makes
-			// m_CallOnce final.
+			// Deactivating the object stops all further trigger callbacks. While the player holds
+			// this volume's photography node, that waits until the player leaves, so the exit
+			// clears the node.
 			gameObject.SetActive(false);
 		}
 	}

@@ -142,11 +142,12 @@ public class WaterEffects : MonoBehaviour
                 float row = markZ / yStep;
 
                 // Only drag states stamp a ripple, so a touch that never moves leaves the water
-                // still. The cell is kept one from every edge, as RippleAtPoint needs.
+                // still. The cell is kept so that it and its neighbours lie among the cells that
+                // ProcessRipple steps; a stamp outside them would stay for good.
                 if(inputs[index].GetInputState() == InputState.DragBegin ||
                     inputs[index].GetInputState() == InputState.Drag)
                 {
-                    RippleAtPoint(Mathf.Clamp((int)column, 1, m_Cols - 1), Mathf.Clamp((int)row, 1, m_Rows - 1));
+                    RippleAtPoint(Mathf.Clamp((int)column, 2, m_Cols - 2), Mathf.Clamp((int)row, 2, m_Rows - 3));
                 }		
             }
         }

@@ -57,9 +57,9 @@ public class WaterPlaneEffects : MonoBehaviour
         m_Indices = new int[m_VertexCount];
         m_EdgeIndices = new List<int>();
         m_Bounds = m_Mesh.bounds;
-        // The mesh is treated as square: 441 vertices give a side of 21, and any remainder from a
-        // non-square count is dropped.
-        m_Dimension = (int)Mathf.Sqrt(m_VertexCount);
+        // The mesh is treated as square: 441 vertices give 21 a side, so a side of 20 cells, and any
+        // remainder from a non-square count is dropped. Every index uses a stride of m_Dimension + 1.
+        m_Dimension = (int)Mathf.Sqrt(m_VertexCount) - 1;
 
         // A mesh without colours gets a default array first. m_VertexColor holds a copy, and its
         // alpha carries into every frame's output.
@@ -81,25 +81,26 @@ public class WaterPlaneEffects : MonoBehaviour
             m_Buffer2[i] = 0;
         }
 
-        // Edge cells, at the stride of m_Dimension, are the whole first row and the last two rows
-        // (RippleAtPoint's stride of m_Dimension + 1 reaches past the buffers from either), plus
-        // the first index of each later row and the index after it. With a side of 21, this adds
-        // 21, 22, 42, 43 and so on.
-        for (int i = 0; i < m_Dimension; ++i)
+        // Edge cells are those whose ripple would reach a cell that ProcessRipple never steps,
+        // where it would stay for good: the first two rows, the last three, and in each row the
+        // first two cells and the one before the last. With a side of 20, this adds 21, 22, 19,
+        // 42, 43, 40 and so on.
+        for (int i = 0; i < 2 * (m_Dimension + 1); ++i)
         {
             m_EdgeIndices.Add(i);
         }
         
-        for (int i = m_VertexCount - 2 * m_Dimension; i < m_VertexCount; ++i)
+        for (int i = m_VertexCount - 3 * (m_Dimension + 1); i < m_VertexCount; ++i)
         {
             m_EdgeIndices.Add(i);
         }
         
 
-        for (int i = m_Dimension; i < m_VertexCount; i += m_Dimension )
+        for (int i = m_Dimension + 1; i < m_VertexCount; i += m_Dimension + 1)
         {
             m_EdgeIndices.Add(i);
             m_EdgeIndices.Add(i + 1);
+            m_EdgeIndices.Add(i - 2);
         }
 
         float xStep = (m_Bounds.max.x - m_Bounds.min.x) / (float)(m_Dimension);
@@ -114,7 +115,7 @@ public class WaterPlaneEffects : MonoBehaviour
 
             // Rounds each vertex to its nearest grid slot. Slots past the buffer end are skipped
             // and keep -1, which Update then ignores.
-            float index = t * (m_Dimension) + s + 0.5f;
+            float index = t * (m_Dimension + 1) + s + 0.5f;
 
             if (index < m_Indices.Length)
             {
@@ -196,13 +197,13 @@ public class WaterPlaneEffects : MonoBehaviour
 
 
                     // Unlike the mesh-height version, holding still also keeps stamping ripples.
-                    // Cells found in the edge list, looked up at its stride, are skipped.
+                    // Cells found in the edge list are skipped.
                     if (inputs[i].GetInputState() == InputState.DragBegin ||
                         inputs[i].GetInputState() == InputState.Drag ||
                         inputs[i].GetInputState() == InputState.Hold ||
                         inputs[i].GetInputState() == InputState.HoldBegin)
                     {
-						int idx = row * m_Dimension + column;
+						int idx = row * (m_Dimension + 1) + column;
 						if(!m_EdgeIndices.Contains(idx))
 						{
 							RippleAtPoint(column, row);
@@ -279,11 +280,11 @@ public class WaterPlaneEffects : MonoBehaviour
         while (true)
         {
             // Waits a random 1 to 5 seconds, then ripples at a cell picked so that it and its eight
-            // neighbours, at the stride of m_Dimension + 1, lie inside the buffers: column 1 to
-            // m_Dimension - 1, row 1 to m_Dimension - 3.
+            // neighbours lie among the cells that ProcessRipple steps: column 2 to m_Dimension - 2,
+            // row 2 to m_Dimension - 3.
             yield return new WaitForSeconds(Random.Range(1.0f, 5.0f));
 
-            RippleAtPoint(Random.Range(1, m_Dimension), Random.Range(1, m_Dimension - 2));
+            RippleAtPoint(Random.Range(2, m_Dimension - 1), Random.Range(2, m_Dimension - 2));
         }
     }
 

@@ -2,8 +2,9 @@
  * Stand-in for the Unity engine's player loop, driven by the host: Awake when a script's object is
  * active, Start before its first Update, then FixedUpdate (at 1/60 s), the trigger callbacks, Update,
  * coroutines, LateUpdate and end-of-frame coroutines each frame; Destroy takes effect at the frame's
- * end and calls OnDestroy. An exception thrown by a script is logged and the loop goes on. Also Time
- * and Debug (which writes to the console).
+ * end and calls OnDestroy, DestroyImmediate at once. An exception thrown by a script is logged and
+ * the loop goes on. Also Time, Debug (which writes to the console) and Application (always playing,
+ * as there is no editor).
  */
 using System;
 using System.Collections;
@@ -202,7 +203,7 @@ namespace UnityEngine
 				s_ToDestroy.Add(o);
 		}
 
-		static void DestroyPending()
+		internal static void DestroyPending()
 		{
 			while(s_ToDestroy.Count > 0)
 			{
@@ -273,5 +274,10 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+	}
+
+	public static class Application
+	{
+		public static bool isPlaying => true;
 	}
 }

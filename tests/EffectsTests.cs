@@ -19,17 +19,25 @@ public class EffectsTests : SceneTest
 	[Fact]
 	public void PlaneRipplesInRedExceptOnEdgeCellsAndImpulsesStayInRange()
 	{
-		// The corners, the near, far and left edges and the far edge's second row are skipped,
-		// each in a new run, before its first impulse.
+		// The corners, the edges and the cells whose ripple would reach past the stepped cells (the
+		// second row, the last three, the right column) are skipped, each in a new run, before
+		// its first impulse.
 		foreach(float x in new float[] { -4.99f, 0f, 4.99f })
-			foreach(float z in new float[] { 35.01f, 40f, 44.3f, 44.99f })
-				if(z != 40f || x < 0f)
+			foreach(float z in new float[] { 35.01f, 35.6f, 40f, 44.3f, 44.99f })
+				if(z != 40f || x != 0f)
 				{
 					NextRun();
 					Run("frames 2", "touch 0 " + Screen(x, z), "frames 34", "lift 0", "frames 1");
 					Assert.Equal(0.5f, MaxRed());
 				}
-		Run("touch 0 " + Screen(4.99f, 40f), "frames 34", "lift 0", "touch 0 " + Screen(0f, 40f), "frames 34", "lift 0", "frames 1");
+		// A drag reddens the vertices under the finger, and every other vertex, to the far row,
+		// shows calm water.
+		Run("touch 0 " + Screen(-2f, 38f), "frames 1", "touch 0 " + Screen(-1f, 38f), "frames 1", "lift 0");
+		Mesh plane = ExampleHost.Find("WaterPlane").GetComponent<MeshFilter>().mesh;
+		Vector3 reddest = plane.vertices[Enumerable.Range(0, plane.vertexCount).OrderBy(i => plane.colors[i].r).Last()];
+		Assert.InRange((reddest - new Vector3(-2f, 0f, -2f)).magnitude, 0f, 1f);
+		Assert.Equal(0.5f, plane.colors.Min(c => c.r));
+		Run("touch 0 " + Screen(0f, 40f), "frames 34", "lift 0", "frames 1");
 		Assert.Equal(1f, MaxRed());
 		Run("frames 90");
 		bool impulse = false;

@@ -1,7 +1,7 @@
 /*
  * The settings panel behind the pause screen, through Settings as the example joins it: saving
- * and a later run reading the values back, the first opening writing nothing, and back with and
- * without the flash.
+ * and a later run reading the values back, the first opening writing nothing, and back to the
+ * pause screen with and without the flash.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,9 +67,11 @@ public class SettingsTests : SceneTest
 
 		ExampleHost.Find("PauseScreen").GetComponent<PauseScreen>().m_WhiteScreenFlash = null;
 		bool closed = false;
+		Run("press SettingsButton");
 		Settings.m_This.Open(() => closed = true);
 		Run("press BackButton");
 		Assert.True(closed);
 		Assert.False(Shown("SettingsPanel"));
+		Assert.True(Shown("PauseScreen"));
 	}
 }

@@ -65,14 +65,18 @@ public class VolumeTests : SceneTest
 	}
 
 	[Fact]
-	public void CallOnceDeactivatesTheVolume()
+	public void CallOnceDeactivatesTheVolumeOnceThePlayerLeavesWithItsNode()
 	{
 		m_Volume.m_CallOnce = true;
 		m_Volume.m_ColosseumActToPlay = "Prompt";
 		Run("place Player 0 0 10", "frames 2");
 		Assert.Equal(NPCState.Prompt, Player.PlayerState);
+		Assert.Same(m_Volume.m_PhotographyNode, Player.m_This.m_FirstPersonPhotographyNode);
+		Run("call Managers PlayAct Free", "place Player 0 0 0", "frames 2");
 		Assert.False(m_Volume.gameObject.activeSelf);
-		Run("call Managers PlayAct Free", "place Player 0 0 0", "frames 2", "place Player 0 0 10", "frames 2");
+		Assert.Null(Player.m_This.m_FirstPersonPhotographyNode);
+		Assert.False(Player.m_This.m_PhotographyEnabled);
+		Run("place Player 0 0 10", "frames 2");
 		Assert.Equal(NPCState.Free, Player.PlayerState);
 	}
 

@@ -20,6 +20,10 @@ public class WalkingTests : SceneTest
 		Assert.Equal(1f, m_Animator.GetFloat(NPC.MOVE_SPEED));
 		Assert.Equal(0, m_Animator.GetInteger(NPC.IDLETOWALKDIR));
 
+		// Held still while the camera maintains direction, the finger keeps the player on its way.
+		Run("call PlayerCamera set_m_MaintainDirection true", "frames 5");
+		Assert.Equal(new Vector2(1f, 0f), Player.m_This.GetSampledInput());
+
 		Run("lift 0", "frames 10");
 		Assert.Equal(0f, m_Animator.GetFloat(NPC.MOVE_SPEED));
 		Assert.Equal(-1, m_Animator.GetInteger(NPC.IDLETOWALKDIR));

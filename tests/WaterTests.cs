@@ -33,8 +33,10 @@ public class WaterTests : SceneTest
 		Assert.Equal(0f, MaxHeight());
 		Run("touch 0 640 476", "frames 1", "touch 0 660 476", "frames 3", "lift 0", "frames 3");
 		Assert.True(MaxHeight() > 0f);
-		// A drag at the far corner stays one cell inside the edges.
+		// A drag at the far corner stays inside the edges, which stay flat.
 		Run("touch 0 729 491", "frames 1", "touch 0 729 506", "frames 3", "lift 0", "frames 3");
 		Assert.DoesNotContain("Error", m_Out.ToString());
+		for(int frame = 0; frame < 2; frame++, Run("frames 1"))
+			Assert.Equal(0f, MaxHeight(v => Mathf.Abs(v.x) > 4.99f || Mathf.Abs(v.z) > 4.99f));
 	}
 }
