@@ -203,23 +203,25 @@ namespace UnityEngine
 				s_ToDestroy.Add(o);
 		}
 
-		internal static void DestroyPending()
+		static void DestroyPending()
 		{
 			while(s_ToDestroy.Count > 0)
+				DestroyNow(s_ToDestroy[0]);
+		}
+
+		internal static void DestroyNow(Object o)
+		{
+			s_ToDestroy.Remove(o);
+			if(o is GameObject go)
+				DestroyObject(go);
+			else if(o is Component c && !c.m_Destroyed)
 			{
-				Object o = s_ToDestroy[0];
-				s_ToDestroy.RemoveAt(0);
-				if(o is GameObject go)
-					DestroyObject(go);
-				else if(o is Component c && !c.m_Destroyed)
-				{
-					if(s_Awoken.Contains(c))
-						CallMessage(c, "OnDestroy", null);
-					c.m_Destroyed = true;
-				}
-				else
-					o.m_Destroyed = true;
+				if(s_Awoken.Contains(c))
+					CallMessage(c, "OnDestroy", null);
+				c.m_Destroyed = true;
 			}
+			else
+				o.m_Destroyed = true;
 		}
 
 		static void DestroyObject(GameObject go)

@@ -27,7 +27,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) { FrameLoop.Destroy(o); }
 		public static void Destroy(Object o, float delay) { FrameLoop.Destroy(o); }
-		public static void DestroyImmediate(Object o) { FrameLoop.Destroy(o); FrameLoop.DestroyPending(); }
+		public static void DestroyImmediate(Object o) { FrameLoop.DestroyNow(o); }
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
