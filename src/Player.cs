@@ -983,7 +983,7 @@ public class Player : NPC
                 }
                 if (allInputs[0].GetInputState() == InputState.DragBegin)
                 {
-                    m_TouchOrigin = (Vector2)allInputs[0].GetLastPosition();
+                    m_TouchOrigin = allInputs[0].GetLastPosition();
                 }
                 // Player is validly touching the screen and wants to move left and right
                 if (allInputs[0].GetInputState() == InputState.Drag)

@@ -67,8 +67,8 @@ public class SpritesheetPolygon : MonoBehaviour
 		mesh.Clear();
 		mesh.vertices = new Vector3[]{topleft, topright, bottomleft, bottomright};
 
-		float widthInTile = 1f/(float) m_TotalCols;
-		float heightInTile = 1f/(float) m_TotalRows;
+		float widthInTile = 1f/m_TotalCols;
+		float heightInTile = 1f/m_TotalRows;
 
 		// With 4 rows and row 0, base v is 0.75, so the cell spans v 0.75 to 1; column 1 of 4
 		// starts at u 0.25.

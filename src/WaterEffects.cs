@@ -54,8 +54,8 @@ public class WaterEffects : MonoBehaviour
         xLength = bounds.max.x - bounds.min.x;
         yLength = bounds.max.z - bounds.min.z;
 
-        xStep = (bounds.max.x - bounds.min.x) / (float)(m_Rows);
-        yStep = (bounds.max.z - bounds.min.z) / (float)(m_Cols);
+        xStep = (bounds.max.x - bounds.min.x) / m_Rows;
+        yStep = (bounds.max.z - bounds.min.z) / m_Cols;
         m_VertexIndices = new int[m_Vertices.Length];
 
         // set all vertices index for particular position to -1

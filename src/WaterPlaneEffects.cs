@@ -103,8 +103,8 @@ public class WaterPlaneEffects : MonoBehaviour
             m_EdgeIndices.Add(i - 2);
         }
 
-        float xStep = (m_Bounds.max.x - m_Bounds.min.x) / (float)(m_Dimension);
-        float zStep = (m_Bounds.max.z - m_Bounds.min.z) / (float)(m_Dimension);
+        float xStep = (m_Bounds.max.x - m_Bounds.min.x) / m_Dimension;
+        float zStep = (m_Bounds.max.z - m_Bounds.min.z) / m_Dimension;
 
         Vector3[] verts = m_Mesh.vertices;
 
@@ -165,7 +165,7 @@ public class WaterPlaneEffects : MonoBehaviour
                 // Maps the height into 0 to 1 around a midpoint of 0.5. Example: with
                 // m_MaxWaveHeight at 100, a height of 50 gives 0.75, and anything beyond ±100
                 // clamps to 1 or 0. Green and blue are zeroed.
-                verts[invertedIndex].r = Mathf.InverseLerp((-m_MaxWaveHeight), m_MaxWaveHeight, (float)(buffer[i]));
+                verts[invertedIndex].r = Mathf.InverseLerp((-m_MaxWaveHeight), m_MaxWaveHeight, buffer[i]);
                 verts[invertedIndex].g = 0;
                 verts[invertedIndex].b = 0;
             }
@@ -295,8 +295,8 @@ public class WaterPlaneEffects : MonoBehaviour
     /// </summary>
     public void FindWaterDimension(float posX, float posY, out int col, out int row)
     {
-        float xStep = (m_Bounds.max.x - m_Bounds.min.x) / (float)(m_Dimension);
-        float zStep = (m_Bounds.max.z - m_Bounds.min.z) / (float)(m_Dimension);
+        float xStep = (m_Bounds.max.x - m_Bounds.min.x) / m_Dimension;
+        float zStep = (m_Bounds.max.z - m_Bounds.min.z) / m_Dimension;
 
         float markX = (m_Bounds.max.x - m_Bounds.min.x) - ((m_Bounds.max.x - m_Bounds.min.x) * posX);
         float markZ = (m_Bounds.max.z - m_Bounds.min.z) - ((m_Bounds.max.z - m_Bounds.min.z) * posY);
