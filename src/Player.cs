@@ -1287,7 +1287,7 @@ public class Player : NPC
         {
             // List of valid throwable targets by the player
             Vector3 singleTargetPos;
-            List<Vector3> validScreenTargetPositions = new List<Vector3>();
+            List<Vector3> validTargetPositions = new List<Vector3>();
             Vector3 startPos = m_DragInput.GetStartPosition();
             Camera playerCam = PlayerCamera.m_This.m_Camera;
             Vector3 dragDelta = m_DragInput.m_CurrentPosition - startPos;
@@ -1307,7 +1307,7 @@ public class Player : NPC
                     // Dot product check to see how close it is to the direction (if aproximated)
                     if (Vector3.Dot((singleTargetPos - playerPosOnScreen).normalized, dragDeltaNormalized) > 0.93f)
                     {
-                        validScreenTargetPositions.Add(m_Targets[i].transform.position);
+                        validTargetPositions.Add(m_Targets[i].transform.position);
                     }
                 }
             }
@@ -1326,9 +1326,9 @@ public class Player : NPC
             int closestIndex = -1;
             Vector3 camPos = playerCam.transform.position;
 
-            for (int i = 0; i < validScreenTargetPositions.Count; i++)
+            for (int i = 0; i < validTargetPositions.Count; i++)
             {
-                distBetween = (validScreenTargetPositions[i] - camPos).magnitude;
+                distBetween = (validTargetPositions[i] - camPos).magnitude;
                 float offsetFromTarget = Mathf.Abs(distBetween - normalizedThrowDistance);
                 if (offsetFromTarget < closestDist)
                 {
@@ -1337,12 +1337,12 @@ public class Player : NPC
                 }
             }
 
-            if (closestIndex >= 0 && closestIndex < validScreenTargetPositions.Count)
+            if (closestIndex >= 0 && closestIndex < validTargetPositions.Count)
             {
                 //Target that stone!
-                m_CurrentRock.PrepareThrow(this, validScreenTargetPositions[closestIndex], time);
+                m_CurrentRock.PrepareThrow(this, validTargetPositions[closestIndex], time);
 
-                Vector3 lookAt = validScreenTargetPositions[closestIndex] - Position();
+                Vector3 lookAt = validTargetPositions[closestIndex] - Position();
                 m_This.transform.rotation = Quaternion.LookRotation(lookAt, Vector3.up);
                 m_State = RockThrowingState.Throwing;
                 m_Animator.SetTrigger(ROCK_THROW);
@@ -1385,9 +1385,9 @@ public class Player : NPC
                 if (m_RockAutoAim)
                 {
                     Vector3 singleTargetPos;
-                    List<Vector3> validScreenTargetPositions = new List<Vector3>();
-                    Vector3 playerPosOnScreen = Position();
-                    Vector3 playerWorldPos = PlayerCamera.m_This.m_Camera.WorldToScreenPoint(Position());
+                    List<Vector3> validTargetPositions = new List<Vector3>();
+                    Vector3 playerWorldPos = Position();
+                    Vector3 playerPosOnScreen = PlayerCamera.m_This.m_Camera.WorldToScreenPoint(Position());
                     Camera playerCam = PlayerCamera.m_This.m_Camera;
                     for (int i = 0; i < m_Targets.Count; i++)
                     {
@@ -1403,7 +1403,7 @@ public class Player : NPC
                             // Dot product check to see if the target is in the fore front
                             if (Vector3.Dot((m_Targets[i].transform.position - playerCam.transform.position).normalized, playerCam.transform.forward) > 0.01f)
                             {
-                                validScreenTargetPositions.Add(m_Targets[i].transform.position);
+                                validTargetPositions.Add(m_Targets[i].transform.position);
                             }
                         }
                     }
@@ -1416,9 +1416,9 @@ public class Player : NPC
 
                     //Determines wheter there is more then one target.
                     int closestIndex = -1;
-                    for (int i = 0; i < validScreenTargetPositions.Count; i++)
+                    for (int i = 0; i < validTargetPositions.Count; i++)
                     {
-                        normalizedThrowDistance = (validScreenTargetPositions[i] - playerCam.transform.position).magnitude;
+                        normalizedThrowDistance = (validTargetPositions[i] - playerCam.transform.position).magnitude;
 
                         // Keeps the target closest to the camera
                         if (normalizedThrowDistance < closestDist)
@@ -1428,13 +1428,13 @@ public class Player : NPC
                         }
                     }
 
-                    if (closestIndex >= 0 && closestIndex < validScreenTargetPositions.Count)
+                    if (closestIndex >= 0 && closestIndex < validTargetPositions.Count)
                     {
-                        float magnitudeSQ = (validScreenTargetPositions[closestIndex] - playerCam.transform.position).magnitude;
+                        float targetDistance = (validTargetPositions[closestIndex] - playerCam.transform.position).magnitude;
 
-                        m_CurrentRock.PrepareThrow(this, validScreenTargetPositions[closestIndex] + m_CurrentRock.m_Offset, 0.5f);
+                        m_CurrentRock.PrepareThrow(this, validTargetPositions[closestIndex] + m_CurrentRock.m_Offset, 0.5f);
 
-                        Vector3 lookAt = validScreenTargetPositions[closestIndex] - Position();
+                        Vector3 lookAt = validTargetPositions[closestIndex] - Position();
                         m_This.transform.rotation = Quaternion.LookRotation(lookAt, Vector3.up);
                         m_State = RockThrowingState.Throwing;
                         m_Animator.SetTrigger(ROCK_THROW);
@@ -1443,9 +1443,9 @@ public class Player : NPC
                     else
                     {
                         Vector3 screenMiddlePointScreenPoint = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-                        Ray screenMIddelPointRay = PlayerCamera.m_This.m_Camera.ScreenPointToRay(screenMiddlePointScreenPoint);
-                        Vector3 randomPointInRay = screenMIddelPointRay.GetPoint(Random.Range(5f, 10f));
-                        Vector3 destination = playerPosOnScreen + (randomPointInRay - playerPosOnScreen);
+                        Ray screenMiddlePointRay = PlayerCamera.m_This.m_Camera.ScreenPointToRay(screenMiddlePointScreenPoint);
+                        Vector3 randomPointInRay = screenMiddlePointRay.GetPoint(Random.Range(5f, 10f));
+                        Vector3 destination = playerWorldPos + (randomPointInRay - playerWorldPos);
                         destination.y += Random.Range(0.5f, 0.8f);
                         m_CurrentRock.PrepareThrow(this, destination, 5f);
                         m_State = RockThrowingState.Throwing;
