@@ -290,8 +290,8 @@ public class WaterPlaneEffects : MonoBehaviour
 
     /// <summary>
     /// Converts a UV pair to a cell counted from the far edge: the fraction 1 - u of the width,
-    /// divided by one cell width. Example: with a side of 21, u = 0.5 gives 10.5, which truncates
-    /// to column 10.
+    /// divided by one cell width. Example: with a side of 20 cells, u = 0.52 gives 9.6, which
+    /// truncates to column 9.
     /// </summary>
     public void FindWaterDimension(float posX, float posY, out int col, out int row)
     {
